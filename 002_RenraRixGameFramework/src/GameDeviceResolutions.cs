@@ -1,0 +1,12 @@
+namespace RenraRix.GameFramework
+{
+    /// <summary>
+    /// Screen resolution classes the framework targets.
+    /// </summary>
+    public enum GameDeviceResolutions
+    {
+        QVGA,
+        VGA,
+        WVGA
+    }
+}

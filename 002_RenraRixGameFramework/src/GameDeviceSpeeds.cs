@@ -1,0 +1,12 @@
+namespace RenraRix.GameFramework
+{
+    /// <summary>
+    /// Relative speed classes of the device.
+    /// </summary>
+    public enum GameDeviceSpeeds
+    {
+        Slow,
+        Normal,
+        Fast
+    }
+}

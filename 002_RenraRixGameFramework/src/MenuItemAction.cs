@@ -1,0 +1,13 @@
+namespace RenraRix.GameFramework
+{
+    /// <summary>
+    /// What a menu item does when it is chosen.
+    /// </summary>
+    public enum MenuItemAction
+    {
+        OptionChange,
+        FormChange,
+        Quitgame,
+        CustomAction
+    }
+}

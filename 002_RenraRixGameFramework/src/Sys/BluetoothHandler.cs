@@ -1,0 +1,15 @@
+using Sensors;
+
+namespace RenraRix.GameFramework.Sys
+{
+    /// <summary>
+    /// Has no state or behaviour beyond construction.
+    /// </summary>
+    public class BluetoothHandler
+    {
+        public BluetoothHandler()
+        {
+
+        }
+    }
+}
