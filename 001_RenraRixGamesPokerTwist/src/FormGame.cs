@@ -6,6 +6,7 @@ using RenraRix.GameFramework;
 using RenraRix.Games.PokerTwist;
 using RenraRix.Common;
 using RenraRix.PokerFunctions;
+using Sys = RenraRix.GameFramework.Sys;
 using System.Text.RegularExpressions;
 
 namespace RenraRix.Games.PokerTwist
@@ -145,7 +146,7 @@ namespace RenraRix.Games.PokerTwist
             _volumebutton = new Menuitem("volume", _speakerposition, MenuItemAction.DontCloseForm) { Text = "", Format = new StringFormat() { Alignment = StringAlignment.Far } };
             _volumebutton.actionhandler += new Menuitem.ActionHandler(_volumebutton_actionhandler);
             _volumebutton.SetBitmap("speaker_on", Alignment.Both);            
-            _currentvolume = Sys.SoundVolumes.VeryLoud;
+            _currentvolume = Sys.SoundVolumes.VERY_HIGH;
             GameFrameworkStatics.Soundvolume = _currentvolume;
             AddMenuItem(_volumebutton);
             Initiated = true;
@@ -156,19 +157,19 @@ namespace RenraRix.Games.PokerTwist
         }
 
         /// <summary>
-        /// Toggles between two volumes only; any value other than VeryLoud switches to VeryLoud.
+        /// Toggles between two volumes only; any value other than VERY_HIGH switches to VERY_HIGH.
         /// </summary>
         private void _volumebutton_actionhandler(string name)
         {
-            if (_currentvolume == Sys.SoundVolumes.VeryLoud)
+            if (_currentvolume == Sys.SoundVolumes.VERY_HIGH)
             {
                 _volumebutton.SetBitmap("speaker_off", Alignment.Both);
-                _currentvolume = Sys.SoundVolumes.Mute;
+                _currentvolume = Sys.SoundVolumes.OFF;
             }
             else
             {
                 _volumebutton.SetBitmap("speaker_on", Alignment.Both); 
-                _currentvolume = Sys.SoundVolumes.VeryLoud;
+                _currentvolume = Sys.SoundVolumes.VERY_HIGH;
             }
             GameFrameworkStatics.Soundvolume = _currentvolume;
             Changed = true;

@@ -400,15 +400,15 @@ namespace RenraRix.Games.PokerTwist
 
     private void _volumebutton_actionhandler(string name)
     {
-      if (_currentvolume == SoundVolumes.High)
+      if (_currentvolume == SoundVolumes.HIGH)
       {
         _volumebutton.SetBitmap("speaker_off", Alignment.Right);
-        _currentvolume = SoundVolumes.Mute;
+        _currentvolume = SoundVolumes.OFF;
       }
       else
       {
         _volumebutton.SetBitmap("speaker_on", Alignment.Right);
-        _currentvolume = SoundVolumes.High;
+        _currentvolume = SoundVolumes.HIGH;
       }
 
       GameFrameworkStatics.Soundvolume = _currentvolume;

@@ -27,7 +27,7 @@ namespace RenraRix.Games.PokerTwist
                 new Rectangle((FormDimensions.Width * 0.6).ParseInt(),
                               (FormDimensions.Height * 0.08541).ParseInt(),
                               (FormDimensions.Width * 0.4).ParseInt(),
-                              (FormDimensions.Height * 0.115).ParseInt()), ma : MenuItemAction.StopGameAndGoBackToParent);
+                              (FormDimensions.Height * 0.115).ParseInt()), ma : MenuItemAction.FormChange);
             
             game.Text = "";            
             AddMenuItem(game);
@@ -35,27 +35,27 @@ namespace RenraRix.Games.PokerTwist
                 dimensions: new Rectangle((FormDimensions.Width * 0.6).ParseInt(),
                               (FormDimensions.Height * 0.2125).ParseInt(),
                               (FormDimensions.Width * 0.4).ParseInt(),
-                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.StopGameAndGoBackToParent);
+                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.FormChange);
             poker.Text = "";            
             AddMenuItem(poker);
             Menuitem scores = new Menuitem("highscores", dimensions: new Rectangle((FormDimensions.Width * 0.6).ParseInt(),
                               (FormDimensions.Height * 0.35625).ParseInt(),
                               (FormDimensions.Width * 0.4).ParseInt(),
-                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.StopGameAndGoBackToParent);
+                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.FormChange);
             scores.Text = "";
             AddMenuItem(scores);
             Menuitem options = new Menuitem("options", dimensions: 
                 new Rectangle((FormDimensions.Width * 0.7).ParseInt(),
                               (FormDimensions.Height * 0.4854166).ParseInt(),
                               (FormDimensions.Width * 0.3).ParseInt(),
-                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.StopGameAndGoBackToParent);
+                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.FormChange);
             options.Text = "";
             AddMenuItem(options);
             Menuitem quit = new Menuitem("quit", dimensions:
                 new Rectangle((FormDimensions.Width * 0.7).ParseInt(),
                               (FormDimensions.Height * 0.625).ParseInt(),
                               (FormDimensions.Width * 0.3).ParseInt(),
-                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.ExitApplication);
+                              (FormDimensions.Height * 0.115).ParseInt()), ma: MenuItemAction.Quitgame);
             quit.Text = "";            
             AddMenuItem(quit);
         }

@@ -182,14 +182,14 @@ namespace RenraRix.Games.PokerTwist
         }
 
         /// <summary>
-        /// Back removes one character and does nothing on an empty name. Clear closes the keyboard
+        /// Backspace removes one character and does nothing on an empty name. Enter closes the keyboard
         /// and restores the background and menu items, keeping whatever was typed.
         /// </summary>
         private void _keyboard_keyactionhandler(FormKeyboard.FormKeyboardKeys key)
         {
             switch (key)
             {
-                case FormKeyboard.FormKeyboardKeys.Back:
+                case FormKeyboard.FormKeyboardKeys.Backspace:
                     {
                         if (this._config_name.Length > 0)
                         {
@@ -198,7 +198,7 @@ namespace RenraRix.Games.PokerTwist
                         }
                         break;
                     }
-                case FormKeyboard.FormKeyboardKeys.Clear:
+                case FormKeyboard.FormKeyboardKeys.Enter:
                     {
                         this.InitBackground("options.gif");
                         foreach (Menuitem menuitem in base.Menuitems)
@@ -305,7 +305,7 @@ namespace RenraRix.Games.PokerTwist
         {
             GameFrameworkStatics.SetGameObject("config_sound", this._config_sound);
             // Only the exact text "Off" mutes the sound; any other value turns it on.
-            GameFrameworkStatics.Soundvolume = (this._config_sound == "Off" ? SoundVolumes.Soundvolume_Off : SoundVolumes.Soundvolume_On);
+            GameFrameworkStatics.Soundvolume = (this._config_sound == "Off" ? SoundVolumes.OFF : SoundVolumes.VERY_HIGH);
             GameFrameworkStatics.SetGameObject("config_difficulty", this._config_difficulty);
             GameFrameworkStatics.SetGameObject("config_name", this._config_name);
             GameFrameworkStatics.SetGameObject("config_playericon", this._config_profileimagename);

@@ -1,12 +1,13 @@
 namespace RenraRix.GameFramework
 {
     /// <summary>
-    /// Horizontal alignment: left, center or right.
+    /// Horizontal alignment: left, center, right or both.
     /// </summary>
     public enum Alignment
     {
         Left,
         Center,
-        Right
+        Right,
+        Both
     }
 }

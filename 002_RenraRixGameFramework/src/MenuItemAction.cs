@@ -8,6 +8,12 @@ namespace RenraRix.GameFramework
         OptionChange,
         FormChange,
         Quitgame,
-        CustomAction
+        CustomAction,
+        SelectMultiple,
+        DontCloseForm,
+        OpenMenupage,
+        Show,
+        None,
+        Internal
     }
 }

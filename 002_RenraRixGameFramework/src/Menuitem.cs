@@ -190,17 +190,17 @@ namespace RenraRix.GameFramework
         /// Initialize a new instance of <see cref="Menuitem"/>class.
         /// </summary>
         /// <param name="n">The N.</param>
-        /// <param name="r">The R.</param>
-        /// <param name="ia">The ia.</param>
-        public Menuitem(string n, Rectangle r, MenuItemAction ia)
+        /// <param name="dimensions">The position.</param>
+        /// <param name="ma">The item action.</param>
+        public Menuitem(string n, Rectangle dimensions, MenuItemAction ma)
         {
             Init();
             this.Name = n;
-            this.Position = r;
+            this.Position = dimensions;
             // Text starts out equal to the name. Checkhit reports Name, so changing Text does not
             // change what the handler receives.
             this.Text = n;
-            this.Itemaction = ia;
+            this.Itemaction = ma;
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using System.Text.RegularExpressions;
 using RenraRix.Common;
 using RenraRix.GameFramework;
+using Level = RenraRix.Games.PokerTwist.Poker.PokerDescission.Level;
 
 namespace RenraRix.Games.PokerTwist.Poker
 {

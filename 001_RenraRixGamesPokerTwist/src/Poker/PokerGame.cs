@@ -5,6 +5,7 @@ using System.Drawing;
 
 using RenraRix.Common;
 using RenraRix.PokerFunctions;
+using Level = RenraRix.Games.PokerTwist.Poker.PokerDescission.Level;
 
 namespace RenraRix.Games.PokerTwist.Poker
 {

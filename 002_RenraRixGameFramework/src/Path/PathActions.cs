@@ -175,18 +175,18 @@ namespace RenraRix.GameFramework.Path
             var y = before.Y - current.Y;
             MovingDirection md = MovingDirection.None;
             int move = 0;
-            // When |x| equals |y| the move counts as vertical. A zero move gives Down with 0.
+            // When |x| equals |y| the move counts as vertical. A zero move gives South with 0.
             md = (Math.Abs(x) > Math.Abs(y)) ? MovingDirection.Horizontal : MovingDirection.Vertical;
             if (md == MovingDirection.Horizontal)
             {
-                md = (x < 0) ? MovingDirection.Left : MovingDirection.Right;
-                // move keeps the sign of before minus current, so Left comes with a positive
-                // value. For before=(5,0), current=(2,0): x=3, Right, move 3.
+                md = (x < 0) ? MovingDirection.West : MovingDirection.East;
+                // move keeps the sign of before minus current, so West comes with a positive
+                // value. For before=(5,0), current=(2,0): x=3, East, move 3.
                 move = x;
             }
             else
             {
-                md = (y < 0) ? MovingDirection.Up : MovingDirection.Down;
+                md = (y < 0) ? MovingDirection.North : MovingDirection.South;
                 move = y;
             }
             return new KeyValuePair<MovingDirection, int>(md, move);

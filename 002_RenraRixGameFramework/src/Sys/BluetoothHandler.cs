@@ -1,5 +1,3 @@
-using Sensors;
-
 namespace RenraRix.GameFramework.Sys
 {
     /// <summary>

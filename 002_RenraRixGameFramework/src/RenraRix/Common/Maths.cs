@@ -13,7 +13,7 @@ namespace RenraRix.Common
 		/// </summary>
 		static Random r = new Random();
 
-		public static int ParseInt(double d)
+		public static int ParseInt(this double d)
 		{
 			return int.Parse(Math.Round(d, 0).ToString());
 		}
@@ -36,7 +36,7 @@ namespace RenraRix.Common
 			return r.Next();
 		}
 
-		public static void ShuffleList<T>(IList<T> list)
+		public static void ShuffleList<T>(this IList<T> list)
 		{
 			var provider = new RNGCryptoServiceProvider();
 			int n = list.Count;
