@@ -185,12 +185,11 @@ namespace RenraRix.Games.PokerTwist
             // +30.
             if (CreditsPayed > 0) { _bet -= CreditsPayed; CreditsPayedTotal -= CreditsPayed; }
             
-            // Short stack: every chip left is paid. The reported amount is then the round total
-            // CreditsPayed, not the increment.
+            // Short stack: every chip left is paid, and that increment is the reported amount.
             if ((Credits - _bet) < 0)
             {
                 CreditsPayed = CreditsPayed + Credits;
-                _bet = CreditsPayed;
+                _bet = Credits;
                 Credits = 0;
             }
             else

@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using RenraRix.GameFramework;
+using RenraRix.GameFramework.Keyboard;
+using RenraRix.GameFramework.Path;
+using RenraRix.Games.PokerTwist;
+using Xunit;
+
+namespace RenraRixGames.Tests
+{
+    public class FrameworkTests
+    {
+        /// <summary>
+        /// Two columns of cells joined by a row: x=0 from y=0 to 4, (1,2), and x=2 from y=2 to 4.
+        /// </summary>
+        private static List<PathLine> Grid()
+        {
+            List<Point> points = new List<Point>();
+            for (int y = 0; y <= 4; y++) points.Add(new Point(0, y));
+            points.Add(new Point(1, 2));
+            for (int y = 2; y <= 4; y++) points.Add(new Point(2, y));
+            return PathActions.GetPaths(points, new Rectangle(0, 0, 10, 10));
+        }
+
+        [Fact]
+        public void ShortestRouteFollowsTheGrid()
+        {
+            List<PathLine> lines = Grid();
+            Assert.Equal(8, lines.Count);
+            PathRoute route = new PathActions(lines).GetShortestRoute(new Point(0, 0), new Point(2, 4));
+            Assert.Equal(new[] { "0|0 - 0|2", "0|2 - 2|2", "2|2 - 2|4" }, route.Lines.ConvertAll(l => l.ToString()));
+            Assert.Equal(9, route.GetRouteLength());
+        }
+
+        [Fact]
+        public void PathLinesCoverTheirCells()
+        {
+            List<PathLine> lines = Grid();
+            PathLine back = lines.Find(l => l.StartGridPoint == new Point(2, 2) && l.EndGridPoint == new Point(0, 2));
+            Assert.Equal(new[] { new Point(2, 2), new Point(1, 2), new Point(0, 2) }, back.GridPositions);
+            Assert.Equal(new Rectangle(0, 20, 30, 10), back.Position);
+            PathActions actions = new PathActions(lines);
+            Assert.Equal(new Point(2, 2), actions.GetAttachedPathLine(new Rectangle(25, 35, 1, 1)).StartGridPoint);
+            Assert.Null(actions.GetAttachedPathLine(new Rectangle(15, 5, 1, 1)));
+            Assert.Equal(MovingDirection.East, actions.GetMovingDirection(new Point(5, 0), new Point(2, 0)).Key);
+            Assert.Equal(MovingDirection.West, actions.GetMovingDirection(new Point(2, 0), new Point(5, 0)).Key);
+            Assert.Equal(MovingDirection.North, actions.GetMovingDirection(new Point(0, 2), new Point(0, 5)).Key);
+            Assert.Equal(MovingDirection.South, actions.GetMovingDirection(new Point(0, 5), new Point(0, 2)).Key);
+        }
+
+        [Fact]
+        public void AnimationMovesAnElementToItsEnd()
+        {
+            LevelElement le = new LevelElement(new Rectangle(100, 100, 10, 10));
+            Animation a = new Animation(new Point(100, 100), new Point(100, 40), MovingDirection.Vertical, 30);
+            a.UpdateElementPosition(le);
+            Assert.Equal(new Point(100, 70), le.ElementPosition.Location);
+            a.UpdateElementPosition(le);
+            a.UpdateElementPosition(le);
+            Assert.True(a.Done);
+            Assert.Equal(new Rectangle(100, 40, 10, 10), le.ElementPosition);
+        }
+
+        [Fact]
+        public void LevelElementReportsHits()
+        {
+            LevelElement le = new LevelElement(new Rectangle(10, 10, 20, 20));
+            List<object> hits = new List<object>();
+            le.hithandler += new LevelElement.HitHandler(hits.Add);
+            Assert.False(le.Checkhit(new Rectangle(40, 40, 1, 1)));
+            Assert.Empty(hits);
+            Assert.True(le.Checkhit(new Rectangle(15, 15, 1, 1)));
+            Assert.Same(le, Assert.Single(hits));
+        }
+
+        [Fact]
+        public void HighscoresSaveAndReload()
+        {
+            using (new TestGame())
+            {
+                File.Delete(GameFrameworkStatics.GetContentPath().Replace('\\', '/') + "test_scores.xml");
+                Highscores scores = new Highscores("test_scores.xml", new[] { "type" });
+                Assert.False(scores.CheckHighscore(0));
+                Assert.True(scores.CheckHighscore(1));
+                Score s = new Score() { _Name = "Ann", _Score = 500, _Level = 2 };
+                s.SetCustomField("type", "jacksorbetter");
+                scores.AddScore(s);
+
+                Score read = Assert.Single(new Highscores("test_scores.xml", new[] { "type" }).Scores);
+                Assert.Equal("Ann", read._Name);
+                Assert.Equal(500, read._Score);
+                Assert.Equal("jacksorbetter", read.GetCustomField("type"));
+            }
+        }
+
+        [Fact]
+        public void KeyboardTypesTheTappedKeys()
+        {
+            using (new TestGame())
+            {
+                FormKeyboard keyboard = new FormKeyboard(new Rectangle(0, 0, 800, 480));
+                List<FormKeyboardKey> keys = TestGame.Field<List<FormKeyboardKey>>(keyboard, "_keys");
+                List<FormKeyboard.FormKeyboardKeys> typed = new List<FormKeyboard.FormKeyboardKeys>();
+                keyboard.keyactionhandler += new FormKeyboard.KeyActionHandler(typed.Add);
+                foreach (string name in new[] { "A", "B", "BACKSPACE" })
+                    keyboard.CheckHit(TestGame.Center(keys.Find(k => k.Name == name).Position));
+                keyboard.CheckHit(new Point(0, 0));
+
+                Assert.Equal(new[] { FormKeyboard.FormKeyboardKeys.A, FormKeyboard.FormKeyboardKeys.B, FormKeyboard.FormKeyboardKeys.Backspace }, typed.ToArray());
+                Assert.Equal("A", TestGame.Field<string>(keyboard, "_typed"));
+            }
+        }
+
+        [Fact]
+        public void MenuitemCyclesItsInnerItems()
+        {
+            Menuitem item = new Menuitem("level", new Rectangle(0, 0, 10, 10), MenuItemAction.SelectMultiple);
+            item.AddInnerItems(new List<Menuitem> { new Menuitem() { Name = "easy" }, new Menuitem() { Name = "normal" }, new Menuitem() { Name = "hard" } });
+            item.ItemAction(false);
+            Assert.Equal("normal", item.GetActiveInnerItem().Name);
+            item.ItemAction(true);
+            item.ItemAction(true);
+            Assert.Equal("hard", item.GetActiveInnerItem().Name);
+            Assert.True(item.GetActiveInnerItem().Active);
+
+            Menuitem plain = new Menuitem("menu", new Rectangle(0, 0, 10, 10), MenuItemAction.FormChange);
+            plain.AddInnerItems(new List<Menuitem> { new Menuitem() { Name = "a" }, new Menuitem() { Name = "b" } });
+            plain.ItemAction(false);
+            Assert.Equal("a", plain.GetActiveInnerItem().Name);
+        }
+    }
+}

@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using RenraRix.GameFramework;
+using RenraRix.GameFramework.Keyboard;
+using RenraRix.Games.PokerTwist;
+using RenraRix.Games.PokerTwist.Poker;
+using RenraRix.PokerFunctions;
+using Xunit;
+
+namespace RenraRixGames.Tests
+{
+    public class PokerTests
+    {
+        private static void Open(TestGame g, string screen)
+        {
+            g.Tap(TestGame.Center(g.Screen("menu").Menuitems.First(m => m.Name == screen).Position));
+        }
+
+        private static Card NewCard(CardNumber n, CardType t)
+        {
+            return new Card(new Rectangle(0, 0, 10, 10), null, null) { Number = n, Type = t };
+        }
+
+        private static uint Value(string cards)
+        {
+            return Hand.Evaluate(Hand.ParseHand(cards), cards.Length / 2);
+        }
+
+        /// <summary>
+        /// Deals, draws once, then holds the given five cards of the deck through the second draw.
+        /// </summary>
+        private static void PlayHand(TestGame g, params Card[] hand)
+        {
+            GameForm f = g.Screen("game");
+            Point button = TestGame.Center(TestGame.Field<Dictionary<string, LevelElement>>(f, "_buttons")["deal"].ElementPosition);
+            g.Tap(button);
+            f.Act();
+            g.Tap(button);
+            f.Act();
+            List<Card> deck = TestGame.Field<List<Card>>(f, "_cards");
+            List<Card> playing = TestGame.Field<List<Card>>(f, "_playingcards");
+            Point[] slots = playing.Select(c => c.ElementPosition.Location).ToArray();
+            for (int i = 0; i < 5; i++)
+            {
+                playing[i] = deck.First(d => d.Number == hand[i].Number && d.Type == hand[i].Type);
+                playing[i].Position = slots[i];
+            }
+            foreach (Card c in hand.Select(h => playing.First(p => p.Number == h.Number && p.Type == h.Type)))
+                g.Tap(TestGame.Center(c.ElementPosition));
+            Assert.All(playing, c => Assert.True(c.Selected));
+            g.Tap(button);
+            f.Act();
+        }
+
+        [Fact]
+        public void JacksOrBetterScoresTheHeldHand()
+        {
+            using (TestGame g = new TestGame())
+            {
+                Open(g, "game");
+                PlayHand(g, NewCard(CardNumber.J, CardType.Spade), NewCard(CardNumber.J, CardType.Heart),
+                    NewCard(CardNumber.Number3, CardType.Club), NewCard(CardNumber.Number5, CardType.Diamond), NewCard(CardNumber.Number8, CardType.Heart));
+                Assert.Equal(100, GameFrameworkStatics.Gamescore._Score);
+
+                PlayHand(g, NewCard(CardNumber.Number9, CardType.Spade), NewCard(CardNumber.Number9, CardType.Heart),
+                    NewCard(CardNumber.Number3, CardType.Club), NewCard(CardNumber.Number5, CardType.Diamond), NewCard(CardNumber.Number8, CardType.Heart));
+                Assert.Equal(-900, GameFrameworkStatics.Gamescore._Score);
+                Assert.Contains("None", TestGame.Field<ScoreMessage>(g.Screen("game"), "_message").Message);
+            }
+        }
+
+        [Fact]
+        public void HoldemHandPlaysToTheShowdown()
+        {
+            using (TestGame g = new TestGame())
+            {
+                Open(g, "poker");
+                GameForm f = g.Screen("poker");
+                PokerGame pg = TestGame.Field<PokerGame>(f, "_pg");
+                Dictionary<string, Menuitem> buttons = TestGame.Field<Dictionary<string, Menuitem>>(f, "_buttons");
+                Dictionary<string, Menuitem> options = TestGame.Field<Dictionary<string, Menuitem>>(f, "_actionbuttons");
+                g.Tap(TestGame.Center(buttons["deal"].Position));
+                Assert.Equal(15, pg.Pot);
+                Assert.Equal(385, pg.Players.Sum(p => p.credits_get()));
+
+                HashSet<PokerPlayerState> decided = new HashSet<PokerPlayerState>();
+                bool offered = false;
+                for (int i = 0; i < 500 && pg.GameState != Gamestate.NewDeck; i++)
+                {
+                    f.Act();
+                    g.PaintScreen();
+                    foreach (PokerPlayer p in pg.Players.Where(p => p.Type == PokerPlayerType.Auto))
+                        decided.Add(p.State);
+                    string choice = new[] { "check", "call", "fold" }.First(o => pg.PlayerDescissionOptions[o] || o == "fold");
+                    if (pg.PlayerDescissionOptions["fold"])
+                    {
+                        offered = true;
+                        g.Tap(TestGame.Center(options[choice].Position));
+                    }
+                    else if (buttons["draw"].Active)
+                        g.Tap(TestGame.Center(buttons["draw"].Position));
+                }
+
+                Assert.Equal(Gamestate.NewDeck, pg.GameState);
+                Assert.True(offered);
+                Assert.True(decided.Overlaps(new[] { PokerPlayerState.Called, PokerPlayerState.Raised, PokerPlayerState.Folded, PokerPlayerState.AllIn }));
+                Assert.Equal(0, pg.Pot);
+                Assert.Equal(400, pg.Players.Sum(p => p.credits_get()));
+                Assert.StartsWith("Winner", TestGame.Field<ScoreMessage>(f, "_message").Message);
+            }
+        }
+
+        [Fact]
+        public void OptionsNameReachesTheGame()
+        {
+            using (TestGame g = new TestGame())
+            {
+                Open(g, "options");
+                GameForm f = g.Screen("options");
+                g.Tap(TestGame.Center(f.Menuitems.First(m => m.Name == "name").Position));
+                List<FormKeyboardKey> keys = TestGame.Field<List<FormKeyboardKey>>(TestGame.Field<FormKeyboard>(f, "_keyboard"), "_keys");
+                foreach (string name in new[] { "B", "O", "X", "BACKSPACE", "B", "ENTER" })
+                    g.Tap(TestGame.Center(keys.Find(k => k.Name == name).Position));
+                Assert.Null(TestGame.Field<FormKeyboard>(f, "_keyboard"));
+                g.Tap(TestGame.Center(f.Menuitems.First(m => m.Name == "Close").Position));
+
+                Assert.Equal("menu", g.ActiveName);
+                Assert.Equal("BOB", GameFrameworkStatics.GetGameObject("config_name"));
+                Open(g, "poker");
+                Assert.Equal("BOB", TestGame.Field<PokerGame>(g.Screen("poker"), "_pg").Players[0].Name);
+                GameFrameworkStatics.SetGameObject("config_name", null);
+            }
+        }
+
+        [Fact]
+        public void EvaluateOrdersHands()
+        {
+            string[] ascending = { "2c5d9hJsKd", "2c2d9hJsKd", "2c2d9h9sKd", "2c2d2h9sKd", "5c6d7h8s9d", "2h5h9hJhKh", "2c2d2h9s9d", "2c2d2h2s9d", "5h6h7h8h9h" };
+            for (int t = 0; t < ascending.Length; t++)
+            {
+                Assert.Equal((Hand.HandTypes)t, Hand.HandType(Value(ascending[t])));
+                if (t > 0)
+                    Assert.True(Value(ascending[t]) > Value(ascending[t - 1]), ascending[t]);
+            }
+            Assert.True(Value("AcAd9h5s3d") > Value("KhKs9c5d3h"));
+            Assert.True(Value("AcAd9h5s3d") > Value("AhAs8c5d3h"));
+            Assert.Equal(Value("AcAd9h5s3d"), Value("AHAS9C5D3H"));
+            Assert.True(Value("Ac2d3h4s5d") < Value("2c3d4h5s6d"));
+            Assert.Equal(Hand.HandTypes.Straight, Hand.HandType(Value("Ac2d3h4s5d")));
+            Assert.Equal(Hand.HandTypes.StraightFlush, Hand.HandType(Value("AcKcQcJcTc2d3d")));
+            Assert.Equal(Hand.HandTypes.FullHouse, Hand.HandType(Value("2c2d2h9s9d9cKd")));
+            Assert.Equal("Jack", Hand.ranktbl[Hand.TopCard(Value("JsJh3c5d8h"))]);
+            Assert.Throws<ArgumentException>(() => Hand.ParseHand("Xs"));
+        }
+
+        [Fact]
+        public void OddsShareTheDeals()
+        {
+            double[] player = new double[9], opponent = new double[9];
+            Hand.HandPlayerOpponentOdds("AsAh", "Ac7d2h9sKd", ref player, ref opponent);
+            Assert.True(player.Sum() <= 1 && player.Sum() > 0.9);
+            Assert.Equal(1, player.Sum() + opponent.Sum(), 6);
+            Assert.Equal(player.Sum(), player[(int)Hand.HandTypes.Trips], 6);
+        }
+
+        [Fact]
+        public void GetWinnerPicksTheStrongerHand()
+        {
+            using (new TestGame())
+            {
+                List<Card> board = new List<Card> { NewCard(CardNumber.Number3, CardType.Club), NewCard(CardNumber.Number5, CardType.Diamond),
+                    NewCard(CardNumber.Number8, CardType.Heart), NewCard(CardNumber.Number9, CardType.Spade), NewCard(CardNumber.K, CardType.Diamond) };
+                List<PokerPlayer> players = new List<PokerPlayer>();
+                foreach (Card[] pocket in new[] {
+                    new[] { NewCard(CardNumber.J, CardType.Spade), NewCard(CardNumber.J, CardType.Heart) },
+                    new[] { NewCard(CardNumber.Number6, CardType.Club), NewCard(CardNumber.Number7, CardType.Diamond) },
+                    new[] { NewCard(CardNumber.K, CardType.Club), NewCard(CardNumber.K, CardType.Heart) } })
+                {
+                    PokerPlayer p = new PokerPlayer(new Point(0, 0), new Size(10, 10), 100, new Size(10, 10), players.Count);
+                    p.cards_addcards(pocket.ToList());
+                    players.Add(p);
+                }
+                players[2].State = PokerPlayerState.Folded;
+
+                PokerWinner winner = new CardFunctions().GetWinner(players, board);
+                Assert.Same(players[1], winner.Player);
+                Assert.Equal(Hand.HandTypes.Straight, winner.Hand);
+                Assert.Same(players[0], new CardFunctions().GetWinner(players.Take(1).Concat(players.Skip(2)).ToList(), board).Player);
+            }
+        }
+
+        [Fact]
+        public void ComputerDecisionsFollowTheTable()
+        {
+            using (new TestGame())
+            {
+                DescissionHandler dh = new DescissionHandler();
+                List<PokerPlayerState> highbad = Enumerable.Range(0, 200).Select(i => dh.GetDescission(Gamestate.River, 100, 30, 0.1)).ToList();
+                Assert.All(highbad, s => Assert.Contains(s, new[] { PokerPlayerState.Folded, PokerPlayerState.Raised }));
+                Assert.True(highbad.Count(s => s == PokerPlayerState.Folded) > 150);
+                List<PokerPlayerState> lowgood = Enumerable.Range(0, 200).Select(i => dh.GetDescission(Gamestate.PreFlop, 100, 0, 0.9)).ToList();
+                Assert.All(lowgood, s => Assert.Contains(s, new[] { PokerPlayerState.Raised, PokerPlayerState.AllIn }));
+            }
+        }
+    }
+}
