@@ -64,6 +64,20 @@ namespace RenraRixGames.Tests
         }
 
         [Fact]
+        public void ReturningToTheWindowPausesTheGame()
+        {
+            using (TestGame g = new TestGame())
+            {
+                g.Tap(MenuItem(g, "game"));
+                g.Activate(false);
+                Assert.Null(g.Screen("game").Message);
+                g.Activate(true);
+                Assert.True(g.Screen("game").Message.Active);
+                Assert.Equal("welcomeback", g.Screen("game").Message.MenuItems[0].Name);
+            }
+        }
+
+        [Fact]
         public void QuitClosesTheWindow()
         {
             TestGame g = new TestGame();

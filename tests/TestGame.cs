@@ -31,6 +31,16 @@ namespace RenraRixGames.Tests
         }
 
         /// <summary>
+        /// The window is activated, after it lost focus first when lost is set.
+        /// </summary>
+        public void Activate(bool lost)
+        {
+            if (lost)
+                OnLostFocus(System.EventArgs.Empty);
+            OnActivated(System.EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Paints the active screen once, as the window does.
         /// </summary>
         public void PaintScreen()
