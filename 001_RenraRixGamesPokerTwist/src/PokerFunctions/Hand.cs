@@ -63,13 +63,20 @@ namespace RenraRix.PokerFunctions
             for (int suit = 0; suit < 4; suit++)
             {
                 suits[suit] = (int)((mask >> (suit * 13)) & 0x1FFF);
+                int cards = 0;
                 for (int rank = 0; rank < 13; rank++)
+                {
                     if ((suits[suit] & (1 << rank)) != 0)
+                    {
                         counts[rank]++;
-                if (Ranked(suits[suit], 13).Length >= 5)
+                        cards++;
+                    }
+                }
+                if (cards >= 5)
                     flush = suits[suit];
             }
             int all = suits[0] | suits[1] | suits[2] | suits[3];
+            int straightflush = StraightTop(flush), straight = StraightTop(all);
 
             List<int> quads = new List<int>(), trips = new List<int>(), pairs = new List<int>();
             for (int rank = 12; rank >= 0; rank--)
@@ -79,16 +86,16 @@ namespace RenraRix.PokerFunctions
                 if (counts[rank] == 2) pairs.Add(rank);
             }
 
-            if (flush != 0 && StraightTop(flush) >= 0)
-                return Value(HandTypes.StraightFlush, StraightTop(flush));
+            if (straightflush >= 0)
+                return Value(HandTypes.StraightFlush, straightflush);
             if (quads.Count > 0)
                 return Value(HandTypes.FourOfAKind, Ranked(all, 1, quads[0]));
             if (trips.Count > 0 && (trips.Count > 1 || pairs.Count > 0))
                 return Value(HandTypes.FullHouse, trips[0], Math.Max(trips.Count > 1 ? trips[1] : -1, pairs.Count > 0 ? pairs[0] : -1));
             if (flush != 0)
                 return Value(HandTypes.Flush, Ranked(flush, 5));
-            if (StraightTop(all) >= 0)
-                return Value(HandTypes.Straight, StraightTop(all));
+            if (straight >= 0)
+                return Value(HandTypes.Straight, straight);
             if (trips.Count > 0)
                 return Value(HandTypes.Trips, Ranked(all, 2, trips[0]));
             if (pairs.Count > 1)

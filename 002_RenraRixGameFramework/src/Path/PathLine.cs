@@ -14,7 +14,6 @@ namespace RenraRix.GameFramework.Path
         private Point _endPosition;
         private Rectangle _position;
         private List<Point> _gridPositions;
-        private Color _color;
 
         public Point StartGridPoint { get { return this._startGridPoint; } }
         public Point EndGridPoint { get { return this._endGridPoint; } }
@@ -28,17 +27,19 @@ namespace RenraRix.GameFramework.Path
         /// </summary>
         public Rectangle Position { get { return this._position; } }
 
-        public PathLine(Point startGridPoint, Point endGridPoint, Point startPosition, Point endPosition, Point midpoint)
-            : this(startGridPoint, endGridPoint, startPosition, endPosition, midpoint, Color.Black)
+        /// <summary>
+        /// The colour names how the line would be drawn; nothing here draws it.
+        /// </summary>
+        public PathLine(Point startGridPoint, Point endGridPoint, Point startPosition, Point endPosition, Point midpoint, Color color)
+            : this(startGridPoint, endGridPoint, startPosition, endPosition, midpoint)
         {
         }
 
-        public PathLine(Point startGridPoint, Point endGridPoint, Point startPosition, Point endPosition, Point midpoint, Color color)
+        public PathLine(Point startGridPoint, Point endGridPoint, Point startPosition, Point endPosition, Point midpoint)
         {
             this._startGridPoint = startGridPoint;
             this._endGridPoint = endGridPoint;
             this._endPosition = endPosition;
-            this._color = color;
             this._position = new Rectangle(Math.Min(startPosition.X, endPosition.X),
                                            Math.Min(startPosition.Y, endPosition.Y),
                                            Math.Abs(endPosition.X - startPosition.X) + midpoint.X * 2,
