@@ -11,6 +11,24 @@
 /* waveOut volume: low word left channel, high word right; full volume at first. */
 static int volume = -1;
 
+/* The display orientation that ChangeDisplaySettingsEx sets and, with CDS_TEST, gives back. */
+static int orientation = 0;
+
+#define DM_DISPLAYORIENTATION 0x800000
+#define CDS_TEST 2
+
+/* DEVMODE as Sys/DeviceControl.cs marshals it: both names as 32 one-byte characters. */
+struct devmode
+{
+    char deviceName[32];
+    short specVersion, driverVersion, size, driverExtra;
+    int fields;
+    short printerFields[13];
+    char formName[32];
+    short logPixels;
+    int bitsPerPel, pelsWidth, pelsHeight, displayFlags, displayFrequency, displayOrientation;
+};
+
 /* TRUE when the named sound file exists; the phone's backslashes are read as slashes. */
 int PlaySound(const char *sound, void *module, int flags)
 {
@@ -50,9 +68,16 @@ void SystemIdleTimerReset(void)
     fprintf(stderr, "coredll: SystemIdleTimerReset\n");
 }
 
-int ChangeDisplaySettingsEx(const char *device, void *devmode, void *window, int flags, void *param)
+int ChangeDisplaySettingsEx(const char *device, struct devmode *devmode, void *window, int flags, void *param)
 {
     fprintf(stderr, "coredll: ChangeDisplaySettingsEx %d\n", flags);
+    if (devmode != NULL && (devmode->fields & DM_DISPLAYORIENTATION))
+    {
+        if (flags & CDS_TEST)
+            devmode->displayOrientation = orientation;
+        else
+            orientation = devmode->displayOrientation;
+    }
     return 0;
 }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using RenraRix.GameFramework;
 using RenraRix.GameFramework.Keyboard;
 using RenraRix.GameFramework.Path;
@@ -31,6 +32,54 @@ namespace RenraRixGames.Tests
             PathRoute route = new PathActions(lines).GetShortestRoute(new Point(0, 0), new Point(2, 4));
             Assert.Equal(new[] { "0|0 - 0|2", "0|2 - 2|2", "2|2 - 2|4" }, route.Lines.ConvertAll(l => l.ToString()));
             Assert.Equal(9, route.GetRouteLength());
+        }
+
+        /// <summary>
+        /// Asks every route between two cells, in a row on one PathActions, and checks that each
+        /// carries its points, starts on a line through the start, runs line to line and ends on
+        /// a line holding the end.
+        /// </summary>
+        private static void AllRoutesReachTheirEnds(List<Point> cells)
+        {
+            List<PathLine> lines = PathActions.GetPaths(cells, new Rectangle(0, 0, 10, 10));
+            PathActions actions = new PathActions(lines);
+            foreach (Point start in cells)
+                foreach (Point end in cells.Where(c => c != start && (c.X == 6) == (start.X == 6)))
+                {
+                    PathRoute route = actions.GetShortestRoute(start, end);
+                    string name = start + " > " + end;
+                    Assert.True(route.StartGridPoint == start && route.EndGridPoint == end, name);
+                    Assert.True(route.Lines[0].GridPositions.Contains(start), name);
+                    for (int i = 1; i < route.Lines.Count; i++)
+                        Assert.True(route.Lines[i].StartGridPoint == route.Lines[i - 1].EndGridPoint, name);
+                    Assert.True(lines.Any(l => l.GridPositions.Contains(end) && l.GridPositions.Contains(route.Lines.Last().EndGridPoint)), name);
+                }
+        }
+
+        [Fact]
+        public void ShortestRoutesGoRoundTheWalls()
+        {
+            // Columns x=0, 2 and 4 joined by the top row, and column x=6 cut off at (5,0).
+            List<Point> columns = new List<Point>();
+            for (int y = 0; y < 4; y++)
+                for (int x = 0; x < 7; x++)
+                    if (y == 0 ? x != 5 : x % 2 == 0)
+                        columns.Add(new Point(x, y));
+            PathActions actions = new PathActions(PathActions.GetPaths(columns, new Rectangle(0, 0, 10, 10)));
+            Assert.Equal(new[] { "0|3 - 0|0", "0|0 - 2|0", "2|0 - 4|0", "4|0 - 4|3" }, actions.GetShortestRoute(new Point(0, 3), new Point(4, 3)).Lines.ConvertAll(l => l.ToString()));
+            Assert.Equal(new[] { "0|3 - 0|0" }, actions.GetShortestRoute(new Point(0, 3), new Point(0, 0)).Lines.ConvertAll(l => l.ToString()));
+            Assert.Equal(new[] { "2|0 - 0|0", "0|0 - 0|3" }, actions.GetShortestRoute(new Point(2, 0), new Point(0, 3)).Lines.ConvertAll(l => l.ToString()));
+            Assert.Equal(new[] { "2|3 - 2|0", "2|0 - 4|0", "4|0 - 4|3" }, actions.GetShortestRoute(new Point(2, 3), new Point(4, 3)).Lines.ConvertAll(l => l.ToString()));
+            AllRoutesReachTheirEnds(columns);
+
+            // A ring of cells round a 3x2 wall block.
+            List<Point> ring = new List<Point>();
+            for (int y = 0; y < 4; y++)
+                for (int x = 0; x < 5; x++)
+                    if (x == 0 || x == 4 || y == 0 || y == 3)
+                        ring.Add(new Point(x, y));
+            Assert.Contains(PathActions.GetPaths(ring, new Rectangle(0, 0, 10, 10)), l => l.GridPositions.Contains(new Point(2, 3)));
+            AllRoutesReachTheirEnds(ring);
         }
 
         [Fact]
@@ -95,6 +144,57 @@ namespace RenraRixGames.Tests
         }
 
         [Fact]
+        public void BackgroundsScrollAndReload()
+        {
+            using (new TestGame())
+            {
+                GameForm form = new GameForm(new Rectangle(0, 0, 800, 480));
+                form.InitBackground("game.gif", MovingDirection.Horizontal, MovingAction.Repeat);
+                Background background = form._backgrounds[0];
+                List<int> xs = new List<int>();
+                using (Bitmap b = new Bitmap(800, 480))
+                using (Graphics g = Graphics.FromImage(b))
+                    for (int i = 0; i < 3; i++)
+                    {
+                        form.Draw(g);
+                        xs.Add(background.X);
+                    }
+                Assert.Equal(3, xs.Distinct().Count());
+
+                Bitmap game = background.BMPBackground;
+                background.FileName = "options.gif";
+                Assert.NotSame(game, background.BMPBackground);
+                Assert.Equal(GameFrameworkStatics.GetEmbeddedBitmap(".Backgrounds.options.gif").Size, background.BMPBackground.Size);
+            }
+        }
+
+        [Fact]
+        public void HighscoreBoardKeepsTheBestTen()
+        {
+            using (new TestGame())
+            {
+                File.Delete(GameFrameworkStatics.GetContentPath().Replace('\\', '/') + "ten_scores.xml");
+                Highscores scores = new Highscores("ten_scores.xml", new string[0]);
+                for (int i = 1; i <= 10; i++)
+                {
+                    Assert.True(scores.CheckHighscore(i * 100));
+                    scores.AddScore(new Score() { _Name = "P" + i, _Score = i * 100 });
+                }
+                Assert.False(scores.CheckHighscore(1));
+                Assert.True(scores.CheckHighscore(101));
+                scores.AddScore(new Score() { _Name = "Top", _Score = 5000 });
+                scores.AddScore(new Score() { _Name = "Next", _Score = 4000 });
+
+                foreach (Highscores board in new[] { scores, new Highscores("ten_scores.xml", new string[0]) })
+                {
+                    Assert.Equal(10, board.Scores.Count);
+                    Assert.Equal(new[] { 5000, 4000, 1000 }, board.Scores.Take(3).Select(s => s._Score));
+                    Assert.Equal(300, board.Scores.Min(s => s._Score));
+                }
+            }
+        }
+
+        [Fact]
         public void KeyboardTypesTheTappedKeys()
         {
             using (new TestGame())
@@ -103,11 +203,11 @@ namespace RenraRixGames.Tests
                 List<FormKeyboardKey> keys = TestGame.Field<List<FormKeyboardKey>>(keyboard, "_keys");
                 List<FormKeyboard.FormKeyboardKeys> typed = new List<FormKeyboard.FormKeyboardKeys>();
                 keyboard.keyactionhandler += new FormKeyboard.KeyActionHandler(typed.Add);
-                foreach (string name in new[] { "A", "B", "BACKSPACE" })
+                foreach (string name in new[] { "A", "B", "BACKSPACE", "ENTER" })
                     keyboard.CheckHit(TestGame.Center(keys.Find(k => k.Name == name).Position));
                 keyboard.CheckHit(new Point(0, 0));
 
-                Assert.Equal(new[] { FormKeyboard.FormKeyboardKeys.A, FormKeyboard.FormKeyboardKeys.B, FormKeyboard.FormKeyboardKeys.Backspace }, typed.ToArray());
+                Assert.Equal(new[] { FormKeyboard.FormKeyboardKeys.A, FormKeyboard.FormKeyboardKeys.B, FormKeyboard.FormKeyboardKeys.Backspace, FormKeyboard.FormKeyboardKeys.Enter }, typed.ToArray());
                 Assert.Equal("A", TestGame.Field<string>(keyboard, "_typed"));
             }
         }
@@ -128,6 +228,13 @@ namespace RenraRixGames.Tests
             plain.AddInnerItems(new List<Menuitem> { new Menuitem() { Name = "a" }, new Menuitem() { Name = "b" } });
             plain.ItemAction(false);
             Assert.Equal("a", plain.GetActiveInnerItem().Name);
+
+            using (new TestGame())
+            {
+                Menuitem speaker = new Menuitem("volume", new Rectangle(700, 400, 40, 30), MenuItemAction.SelectMultiple);
+                speaker.AddInnerItems(new[] { "speaker_on", "speaker_off" });
+                Assert.Equal(new Size(40, 30), speaker.GetActiveInnerItem().Position.Size);
+            }
         }
     }
 }

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading;
+using RenraRix.Games.PokerTwist;
 using RenraRix.GameFramework;
+using RenraRix.GameFramework.Sys;
 using Xunit;
 
 namespace RenraRixGames.Tests
@@ -58,7 +62,7 @@ namespace RenraRixGames.Tests
             using (TestGame g = new TestGame())
             {
                 g.Tap(MenuItem(g, "highscores"));
-                g.Tap(TestGame.Center(g.Screen("highscores").Menuitems[0].Position));
+                g.Tap(MenuItem(g, "options"));
                 Assert.Equal("menu", g.ActiveName);
             }
         }
@@ -69,11 +73,23 @@ namespace RenraRixGames.Tests
             using (TestGame g = new TestGame())
             {
                 g.Tap(MenuItem(g, "game"));
+                GameForm game = g.Screen("game");
+                g.Tap(TestGame.Center(TestGame.Field<Dictionary<string, LevelElement>>(game, "_buttons")["deal"].ElementPosition));
                 g.Activate(false);
-                Assert.Null(g.Screen("game").Message);
+                Assert.Null(game.Message);
                 g.Activate(true);
-                Assert.True(g.Screen("game").Message.Active);
-                Assert.Equal("welcomeback", g.Screen("game").Message.MenuItems[0].Name);
+                Assert.True(game.Message.Active);
+                Assert.True(TestGame.Field<bool>(game, "pauze"));
+                Menuitem welcomeback = game.Message.MenuItems[0];
+                Assert.Equal("welcomeback", welcomeback.Name);
+
+                // The button lies over a card; the tap that closes the message holds none.
+                Point tap = TestGame.Center(welcomeback.Position);
+                Assert.Contains(TestGame.Field<List<Card>>(game, "_playingcards"), c => c.ElementPosition.Contains(tap));
+                g.Tap(tap);
+                Assert.False(game.Message.Active);
+                Assert.False(TestGame.Field<bool>(game, "pauze"));
+                Assert.DoesNotContain(TestGame.Field<List<Card>>(game, "_playingcards"), c => c.Selected);
             }
         }
 
@@ -98,7 +114,36 @@ namespace RenraRixGames.Tests
                 calls = PhoneCalls(() => g.gf_playsoundhandler("score"));
                 Assert.DoesNotContain("PlaySound", calls);
                 GameFrameworkStatics.Soundvolume = RenraRix.GameFramework.Sys.SoundVolumes.VERY_HIGH;
+
+                // Sound Off in Options holds in jacks or better until its speaker button.
+                g.Tap(MenuItem(g, "options"));
+                GameForm options = g.Screen("options");
+                g.Tap(TestGame.Center(options.Menuitems.First(m => m.Name == "sound").Position));
+                g.Tap(TestGame.Center(options.Menuitems.First(m => m.Name == "Close").Position));
+                calls = PhoneCalls(() => g.Tap(MenuItem(g, "game")));
+                Assert.DoesNotContain("PlaySound", calls);
+                Assert.DoesNotContain("waveOutSetVolume -1", calls);
+                Assert.Equal(RenraRix.GameFramework.Sys.SoundVolumes.OFF, GameFrameworkStatics.Soundvolume);
+                g.Tap(TestGame.Center(TestGame.Field<Menuitem>(g.Screen("game"), "_volumebutton").Position));
+                Assert.Equal(RenraRix.GameFramework.Sys.SoundVolumes.VERY_HIGH, GameFrameworkStatics.Soundvolume);
+                GameFrameworkStatics.SetGameObject("config_sound", null);
             }
+        }
+
+        [Fact]
+        public void DeviceCallsReachThePhone()
+        {
+            DeviceControl device = new DeviceControl();
+            device.ChangeOrientation(1);
+            Assert.Equal(1, device.GetOrientation());
+
+            // The phone's registry names the user activity event; MONO_REGISTRY_PATH points at
+            // its stand-in.
+            string calls = PhoneCalls(device.KeepBacklightOn);
+            Assert.Contains("SystemIdleTimerReset", calls);
+            Assert.Contains("SetSystemPowerState", calls);
+            if (Environment.OSVersion.Version.Major > 5)
+                Assert.NotNull(EventWaitHandle.OpenExisting("PowerManager/ActivityTimer/UserActivity"));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using RenraRix.GameFramework;
 using RenraRix.GameFramework.Keyboard;
@@ -29,6 +30,19 @@ namespace RenraRixGames.Tests
         }
 
         /// <summary>
+        /// Opens the hold'em table; its game, its buttons and the human's decision options come out.
+        /// </summary>
+        private static GameForm OpenTable(TestGame g, out PokerGame pg, out Dictionary<string, Menuitem> buttons, out Dictionary<string, Menuitem> options)
+        {
+            Open(g, "poker");
+            GameForm f = g.Screen("poker");
+            pg = TestGame.Field<PokerGame>(f, "_pg");
+            buttons = TestGame.Field<Dictionary<string, Menuitem>>(f, "_buttons");
+            options = TestGame.Field<Dictionary<string, Menuitem>>(f, "_actionbuttons");
+            return f;
+        }
+
+        /// <summary>
         /// Deals, draws once, then holds the given five cards of the deck through the second draw.
         /// </summary>
         private static void PlayHand(TestGame g, params Card[] hand)
@@ -36,6 +50,7 @@ namespace RenraRixGames.Tests
             GameForm f = g.Screen("game");
             Point button = TestGame.Center(TestGame.Field<Dictionary<string, LevelElement>>(f, "_buttons")["deal"].ElementPosition);
             g.Tap(button);
+            Assert.DoesNotContain(TestGame.Field<List<Card>>(f, "_playingcards"), c => c.Selected);
             f.Act();
             g.Tap(button);
             f.Act();
@@ -64,6 +79,11 @@ namespace RenraRixGames.Tests
                     NewCard(CardNumber.Number3, CardType.Club), NewCard(CardNumber.Number5, CardType.Diamond), NewCard(CardNumber.Number8, CardType.Heart));
                 Assert.Equal(100, GameFrameworkStatics.Gamescore._Score);
 
+                // Once the hand is scored a tap holds no card, and the next deal starts with none.
+                List<Card> playing = TestGame.Field<List<Card>>(g.Screen("game"), "_playingcards");
+                g.Tap(TestGame.Center(playing[0].ElementPosition));
+                Assert.False(playing[0].Selected);
+
                 PlayHand(g, NewCard(CardNumber.Number9, CardType.Spade), NewCard(CardNumber.Number9, CardType.Heart),
                     NewCard(CardNumber.Number3, CardType.Club), NewCard(CardNumber.Number5, CardType.Diamond), NewCard(CardNumber.Number8, CardType.Heart));
                 Assert.Equal(-900, GameFrameworkStatics.Gamescore._Score);
@@ -76,11 +96,9 @@ namespace RenraRixGames.Tests
         {
             using (TestGame g = new TestGame())
             {
-                Open(g, "poker");
-                GameForm f = g.Screen("poker");
-                PokerGame pg = TestGame.Field<PokerGame>(f, "_pg");
-                Dictionary<string, Menuitem> buttons = TestGame.Field<Dictionary<string, Menuitem>>(f, "_buttons");
-                Dictionary<string, Menuitem> options = TestGame.Field<Dictionary<string, Menuitem>>(f, "_actionbuttons");
+                PokerGame pg;
+                Dictionary<string, Menuitem> buttons, options;
+                GameForm f = OpenTable(g, out pg, out buttons, out options);
                 g.Tap(TestGame.Center(buttons["deal"].Position));
                 Assert.Equal(15, pg.Pot);
                 Assert.Equal(385, pg.Players.Sum(p => p.credits_get()));
@@ -110,6 +128,117 @@ namespace RenraRixGames.Tests
                 Assert.Equal(400, pg.Players.Sum(p => p.credits_get()));
                 Assert.StartsWith("Winner", TestGame.Field<ScoreMessage>(f, "_message").Message);
             }
+        }
+
+        /// <summary>
+        /// A seat no player sits at: with it as the raiser, every computer calls.
+        /// </summary>
+        private const int NoSeat = 4;
+
+        /// <summary>
+        /// Runs the table as FormGamePoker's timer does until the human may act or a button shows.
+        /// A computer on its turn raises by 10 when it sits at the raiser's seat and calls
+        /// otherwise.
+        /// </summary>
+        private static void RunTable(GameForm f, PokerGame pg, int raiser)
+        {
+            Dictionary<string, Menuitem> buttons = TestGame.Field<Dictionary<string, Menuitem>>(f, "_buttons");
+            for (int i = 0; i < 200 && !pg.PlayerDescissionOptions.Values.Any(o => o) && !buttons.Values.Any(b => b.Active && b.Name != "logging"); i++)
+            {
+                PokerPlayer p = pg.Players[TestGame.Field<int>(pg, "_currentplayer")];
+                if (p.Type == PokerPlayerType.Auto && p.State == PokerPlayerState.Waiting)
+                    p.action__setdescission(pg.BetCurrent + (p.PlayerIndex == raiser ? 10 : 0), p.PlayerIndex == raiser ? PokerPlayerState.Raised : PokerPlayerState.Called);
+                f.Act();
+            }
+        }
+
+        [Fact]
+        public void HoldemShortAllInKeepsTheBet()
+        {
+            using (TestGame g = new TestGame())
+            {
+                PokerGame pg;
+                Dictionary<string, Menuitem> buttons, options;
+                GameForm f = OpenTable(g, out pg, out buttons, out options);
+                // Both computers after the blinds can call only part of the big blind.
+                pg.Players[2].credits_set(7);
+                pg.Players[3].credits_set(7);
+                g.Tap(TestGame.Center(buttons["deal"].Position));
+                RunTable(f, pg, NoSeat);
+                Assert.Equal(PokerPlayerState.AllIn, pg.Players[3].State);
+                Assert.Equal(10, pg.BetCurrent);
+
+                g.Tap(TestGame.Center(options["call"].Position));
+                RunTable(f, pg, NoSeat);
+                Assert.True(buttons["draw"].Active);
+                Assert.Equal(10, pg.Players[0].CreditsPayed);
+
+                // On the flop the all-in players have paid nothing yet, so two checks settle it.
+                g.Tap(TestGame.Center(buttons["draw"].Position));
+                RunTable(f, pg, NoSeat);
+                g.Tap(TestGame.Center(options["check"].Position));
+                RunTable(f, pg, NoSeat);
+                Assert.True(buttons["draw"].Active);
+            }
+        }
+
+        [Fact]
+        public void HoldemFlopRaiseIsAnswered()
+        {
+            using (TestGame g = new TestGame())
+            {
+                PokerGame pg;
+                Dictionary<string, Menuitem> buttons, options;
+                GameForm f = OpenTable(g, out pg, out buttons, out options);
+                g.Tap(TestGame.Center(buttons["deal"].Position));
+                RunTable(f, pg, NoSeat);
+                g.Tap(TestGame.Center(options["call"].Position));
+                RunTable(f, pg, NoSeat);
+                g.Tap(TestGame.Center(buttons["draw"].Position));
+                Assert.Equal(Gamestate.Flop, pg.GameState);
+
+                // The human checks first; the raise after it comes back to the human.
+                RunTable(f, pg, 1);
+                g.Tap(TestGame.Center(options["check"].Position));
+                RunTable(f, pg, 1);
+                Assert.True(pg.PlayerDescissionOptions["call"]);
+                Assert.False(buttons["draw"].Active);
+                g.Tap(TestGame.Center(options["call"].Position));
+                RunTable(f, pg, 1);
+                Assert.True(buttons["draw"].Active);
+                Assert.All(pg.Players, p => Assert.Equal(10, p.CreditsPayed));
+            }
+        }
+
+        [Fact]
+        public void HighscoresKeepEachGamesEntries()
+        {
+            using (new TestGame())
+            {
+                File.Delete(GameFrameworkStatics.GetContentPath().Replace('\\', '/') + "highscores.xml");
+            }
+            using (TestGame g = new TestGame())
+            {
+                Open(g, "game");
+                PlayHand(g, NewCard(CardNumber.J, CardType.Spade), NewCard(CardNumber.J, CardType.Heart),
+                    NewCard(CardNumber.Number3, CardType.Club), NewCard(CardNumber.Number5, CardType.Diamond), NewCard(CardNumber.Number8, CardType.Heart));
+                g.Tap(TestGame.Center(g.Screen("game").Menuitems.First(m => m.Name == "menu").Position));
+            }
+            // The next run: the human busts at the table, and game over scores the human.
+            using (TestGame g = new TestGame())
+            {
+                Open(g, "poker");
+                GameForm f = g.Screen("poker");
+                PokerGame pg = TestGame.Field<PokerGame>(f, "_pg");
+                pg.Players[0].credits_set(0);
+                g.Tap(TestGame.Center(TestGame.Field<Dictionary<string, Menuitem>>(f, "_buttons")["deal"].Position));
+                Assert.Equal("closegame", f.Message.MenuItems[0].Name);
+            }
+
+            List<Score> scores = new Highscores("highscores.xml", new[] { "type", "timespan" }).Scores;
+            Assert.Equal(2, scores.Count);
+            Assert.Contains(scores, s => s._Name == "Player" && s._Score == 100 && s.GetCustomField("type") == "jacksorbetter");
+            Assert.Contains(scores, s => s._Name == "Player" && s.GetCustomField("type") == "texasholdm" && s.GetCustomField("timespan") != "");
         }
 
         [Fact]

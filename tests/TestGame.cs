@@ -31,13 +31,14 @@ namespace RenraRixGames.Tests
         }
 
         /// <summary>
-        /// The window is activated, after it lost focus first when lost is set.
+        /// The window gets focus back, after it lost focus first when lost is set. Without a window
+        /// manager, as under Xvfb, Mono raises GotFocus and no Activated.
         /// </summary>
         public void Activate(bool lost)
         {
             if (lost)
                 OnLostFocus(System.EventArgs.Empty);
-            OnActivated(System.EventArgs.Empty);
+            OnGotFocus(System.EventArgs.Empty);
         }
 
         /// <summary>

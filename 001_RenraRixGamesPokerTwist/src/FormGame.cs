@@ -63,7 +63,7 @@ namespace RenraRix.Games.PokerTwist
         }
         /// <summary>
         /// Resets the session: level 1, score 0, a new 44-card deck, a five-minute clock, NewDeck
-        /// state and full volume. It starts paused; the first deal unpauses.
+        /// state and the sound setting from Options. It starts paused; the first deal unpauses.
         /// </summary>
         public override void Init()
         {
@@ -145,8 +145,9 @@ namespace RenraRix.Games.PokerTwist
                                              (FormDimensions.Height * 0.0666).ParseInt());
             _volumebutton = new Menuitem("volume", _speakerposition, MenuItemAction.DontCloseForm) { Text = "", Format = new StringFormat() { Alignment = StringAlignment.Far } };
             _volumebutton.actionhandler += new Menuitem.ActionHandler(_volumebutton_actionhandler);
-            _volumebutton.SetBitmap("speaker_on", Alignment.Both);            
-            _currentvolume = Sys.SoundVolumes.VERY_HIGH;
+            // As in Options, only the exact text "Off" mutes the sound.
+            _currentvolume = "Off".Equals(GameFrameworkStatics.GetGameObject("config_sound")) ? Sys.SoundVolumes.OFF : Sys.SoundVolumes.VERY_HIGH;
+            _volumebutton.SetBitmap(_currentvolume == Sys.SoundVolumes.OFF ? "speaker_off" : "speaker_on", Alignment.Both);
             GameFrameworkStatics.Soundvolume = _currentvolume;
             AddMenuItem(_volumebutton);
             Initiated = true;
@@ -364,7 +365,8 @@ namespace RenraRix.Games.PokerTwist
         }
         public override void MouseUp(System.Drawing.Point p)
         {
-            
+            // A tap that closes a message reaches no card.
+            bool paused = pauze;
             base.MouseUp(p);
             foreach(var action in _buttons)
             {
@@ -376,9 +378,10 @@ namespace RenraRix.Games.PokerTwist
                 // also fire the other button in this loop.
                 button.Checkhit(new Rectangle() { Location = p, Width = 1, Height = 1 });
             }
-            if(pauze)
+            if(pauze || paused)
                 return;
-            if(_gamestate != Gamestate.NewDeck)
+            // Cards take taps only while a hand is played: after the deal, until it is scored.
+            if(_gamestate == Gamestate.Flop || _gamestate == Gamestate.Turn)
             {
                 foreach(Card ca in _playingcards)
                     ca.Checkhit(new Rectangle() {Location = p, Width = 1, Height =1});
@@ -421,6 +424,7 @@ namespace RenraRix.Games.PokerTwist
             for(Int32 i = 0; i < 5; i ++)                
             {
                 _playingcards.Add(GetRandomCard());
+                _playingcards[i].Selected = false;
                 // x = firstcardpos + i * (card width + padding). On an 800-wide form that is 47 +
                 // i * 145, giving 47, 192, 337, 482 and 627, and the last card ends at 761.
                 _playingcards[i].Position = new Point(firstcardpos + (i * (carddimensions.Width + cardpadding)), cardysource);

@@ -48,7 +48,7 @@ namespace RenraRix.Games.PokerTwist
         /// <summary>
         /// A tap anywhere returns to the menu, not just inside the menu item's rectangle.
         /// </summary>
-        public override void MouseDown(Point p)
+        public override void MouseUp(Point p)
         {
             this.mi_actionhandler("menu");
         }

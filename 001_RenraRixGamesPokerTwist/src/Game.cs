@@ -19,6 +19,10 @@ namespace RenraRix.Games.PokerTwist
             base.ChangeWindowOrientation(MovingDirection.Horizontal);
             GameFrameworkStatics.DebugMode = false;
             GameFrameworkStatics.ClientRectangle = base.ClientRectangle;
+            // The high scores keep the fields the games store from the start, so that adding a
+            // score rewrites every earlier entry whole.
+            GameFrameworkStatics.Gamehighscores.CustomFields = new string[] { "timespan", "besthand", "averagewin", "type" };
+            GameFrameworkStatics.Gamehighscores.Reload();
             // A slow rate of five frames per second.
             base.SetFramesPerSEcond(5f);
             // Each first argument is the key later passed to gf_playsoundhandler, as with

@@ -148,11 +148,11 @@ namespace RenraRix.GameFramework
         public void Reset()
         {
             if (_bmpBackground != null) _bmpBackground.Dispose();
-            // Example: for module Game.exe and file sky.gif the name is
-            // Game.App_data.Images.Backgrounds.sky.gif. The old bitmap is disposed before the new
-            // one is loaded.
-            string rname = GameFrameworkStatics.GameAssembly.ManifestModule.Assembly.ManifestModule.Name.ToString().Replace(".exe","") + ".App_data.Images.Backgrounds."+_filename;
-            _bmpBackground = new Bitmap((GameFrameworkStatics.GameAssembly.GetManifestResourceStream(rname)));
+            // The file is loaded as the constructor loads it: for resolution WVGA and file sky.gif
+            // the resource is Images.WVGA.Backgrounds.sky.gif. The old bitmap is disposed before
+            // the new one is loaded.
+            string rname = "Images." + GameFrameworkStatics.Systemsettings.GameDeviceResoltuion + ".Backgrounds." + _filename;
+            _bmpBackground = new Bitmap(GameFrameworkStatics.GetStream(rname));
         }
         public Background(){ //For XML Deserialization!!
         }

@@ -126,8 +126,7 @@ namespace RenraRix.GameFramework
 										   MovingAction ma)
 		{
 			Background background1 = new Background(FormDimensions.Width,FormDimensions.Height,1,1,this.FormDimensions,filename);
-			background1.Movingdirection = md;
-			background1.Movingaction = ma;
+			background1.SetMoving(md, ma);
 			if (md == MovingDirection.Horizontal)
 				background1.MovingWest = true;
 			if (md == MovingDirection.Vertical)

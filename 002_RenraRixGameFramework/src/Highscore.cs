@@ -119,9 +119,9 @@ namespace RenraRix.GameFramework
             //If player is alive try to find position on board or check whether the board is not full
             Scores.Sort();
             // Sort orders scores highest first, so the last entry is the lowest. Any positive
-            // score passes while the list holds maxscores or fewer, for example 10 of 10.
+            // score passes while the list holds fewer than maxscores, for example 9 of 10.
             Score lowestscore = Scores[Scores.Count - 1];
-            if (score > lowestscore._Score || Scores.Count <= maxscores)
+            if (score > lowestscore._Score || Scores.Count < maxscores)
             {
                 return true;
             }
@@ -175,7 +175,9 @@ namespace RenraRix.GameFramework
         /// <param name="newscore"></param>
         public void AddScore(Score newscore)
         {
-           //Remove an extra score if there are more scores than 10 or so(can be changed in framework)
+           //Add the newscore to the list of scores, sorted, and keep the best 10 (can be changed in framework)
+           Scores.Add(newscore);
+           Scores.Sort();
            if(Scores.Count > 10)
              Scores.RemoveRange(10, Scores.Count - 10);
 
@@ -188,14 +190,10 @@ namespace RenraRix.GameFramework
             // recreated. Later saves have no XML declaration.
             _highscoresdata.AppendChild(element);
 
-            //Add the newscore to the list of scores
-            Scores.Add(newscore);
-
             //Add every score from the list of scores to the XML
             foreach (Score score in Scores)
             {
-                // The whole list is rewritten on every add, with the new score last and unsorted.
-                // After trimming to 10 it holds 11, and a reload sorts it again.
+                // The whole list is rewritten on every add, best first.
                 _highscoresdata.SelectSingleNode("//Scores").AppendChild(GetScoreXML(score));
             }
 

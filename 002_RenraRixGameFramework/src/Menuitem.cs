@@ -226,7 +226,7 @@ namespace RenraRix.GameFramework
                 // Each name needs an embedded bitmap. If one is missing, SetBitmap throws and the
                 // list stays partly filled.
                 m1.SetBitmap(m);
-                m1.Position = new Rectangle(Position.X, Position.Y - Position.Width, m1.Position.Width, m1.Position.Height);
+                m1.Position = new Rectangle(Position.X, Position.Y - Position.Width, Position.Width, Position.Height);
                 m1.IsChild = true;
                 _innerItems.Add(m1);
             }

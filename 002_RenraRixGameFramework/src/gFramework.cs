@@ -51,6 +51,7 @@ namespace RenraRix.GameFramework
             this.MouseDoubleClick += new MouseEventHandler(gFramework_doubleclick);
             this.KeyUp += new KeyEventHandler(gFramework_keyup);
             this.GotFocus += new EventHandler(gFramework_GotFocus);
+            this.GotFocus += new EventHandler(gFramework_activated);
             this.LostFocus += new EventHandler(gFramework_LostFocus);
             this.Activated += new EventHandler(gFramework_activated);
         }
@@ -163,6 +164,10 @@ namespace RenraRix.GameFramework
             this._lostfocus = false;
         }
 
+        /// <summary>
+        /// Activated or GotFocus, whichever comes first, ends a loss of focus; without a window
+        /// manager Mono raises only GotFocus.
+        /// </summary>
         private void gFramework_activated(object sender, EventArgs e)
         {
             if (this._lostfocus)

@@ -40,6 +40,10 @@ namespace RenraRix.Games.PokerTwist.Poker
         int _betCurrent;
         DescissionHandler _dh = new DescissionHandler();
         int _currentplayer = 2;
+        /// <summary>
+        /// The human player, whom game over scores even once bust and gone from Players.
+        /// </summary>
+        PokerPlayer _humanplayer;
 
         string[] _playernames = { "John", "Laura", "Frank", "Victor", "Ralph", "Marcel", "Antonio", "Cindy", "Diane" };
         Dictionary<string, bool> _playersexes = new Dictionary<string, bool>();
@@ -207,6 +211,7 @@ namespace RenraRix.Games.PokerTwist.Poker
             Random r = new Random();
             int id = 0;
             Players[id].Type = PokerPlayerType.Manual;
+            _humanplayer = Players[id];
 
             string pname = GameFramework.GameFrameworkStatics.GetGameObject("config_name") as string;
             Players[id].Name = string.IsNullOrEmpty(pname) ? "Player" : pname;
@@ -332,8 +337,8 @@ namespace RenraRix.Games.PokerTwist.Poker
                     gamelargemessageactionhandler("loser.gif", "closegame");
                 }
 
-                // Players[0] is the player whose logged results go into the high score.
-                actions_game_over(Players[0]);
+                // The human's logged results go into the high score, whoever is left.
+                actions_game_over(_humanplayer);
 
                 Pauze = true;
                 return false;
@@ -352,7 +357,7 @@ namespace RenraRix.Games.PokerTwist.Poker
             GameFramework.GameFrameworkStatics.Gamescore = new GameFramework.Score();
 
             s._DateTime = DateTime.Now;
-            s._Name = Players[0].Name;
+            s._Name = pp.Name;
 
             var diff = (_scorelogging.EndTime - _scorelogging.StartTime);
 
@@ -494,8 +499,9 @@ namespace RenraRix.Games.PokerTwist.Poker
         }
 
         /// <summary>
-        /// Raised and AllIn make this player the raiser and set BetCurrent to what they have paid
-        /// this round. Waitforthinkingplayers is cleared once nobody is Thinking.
+        /// Raised and AllIn make this player the raiser and raise BetCurrent to what they have
+        /// paid this round; a short all-in never lowers it. Waitforthinkingplayers is cleared once
+        /// nobody is Thinking.
         /// </summary>
         void actions_player_descision(PokerPlayer player)
         {
@@ -504,7 +510,7 @@ namespace RenraRix.Games.PokerTwist.Poker
             if( player.State == PokerPlayerState.Raised || player.State == PokerPlayerState.AllIn)
             {
                 Raiser = player.PlayerIndex;
-                BetCurrent = player.CreditsPayed;
+                BetCurrent = Math.Max(BetCurrent, player.CreditsPayed);
             }
             
 
@@ -874,14 +880,14 @@ namespace RenraRix.Games.PokerTwist.Poker
                 return false;
             }
 
-            // A player still owes action if they are under the highest payment and neither folded
-            // nor all-in, or if they are Thinking or Waiting. A count of zero means the betting
-            // round is settled.
+            // A player still owes action if they are under the highest payment on this street and
+            // neither folded nor all-in, or if they are Thinking or Waiting. A count of zero means
+            // the betting round is settled.
             int checkmax = Players.Where(p => p.State != PokerPlayerState.Folded).Max(p => p.CreditsPayed);
             int checkcount = Players.Count(p =>
                 {
                     return (
-                    (p.CreditsPayedTotal < checkmax
+                    (p.CreditsPayed < checkmax
                         && p.State != PokerPlayerState.Folded
                         && p.State != PokerPlayerState.AllIn) ||
                     p.State == PokerPlayerState.Thinking ||
@@ -948,7 +954,8 @@ namespace RenraRix.Games.PokerTwist.Poker
 
         /// <summary>
         /// A new betting street starts from the small blind seat. Active players go back to Waiting
-        /// with nothing paid this round; folded and all-in players keep their state.
+        /// with nothing paid this round; folded and all-in players keep their state, and all-in
+        /// players too have nothing paid this round.
         /// </summary>
         void actions_card_next()
         {
@@ -959,6 +966,8 @@ namespace RenraRix.Games.PokerTwist.Poker
                 p.State = PokerPlayerState.Waiting;
                 p.CreditsPayed = 0;
             }
+            foreach (PokerPlayer p in Players.Where(p => p.State == PokerPlayerState.AllIn))
+                p.CreditsPayed = 0;
 
             this.BetCurrent = 0;
             _newRound = false;

@@ -201,9 +201,10 @@ namespace RenraRix.GameFramework.Keyboard
                         if (!string.IsNullOrEmpty(_typed))
                             _typed = _typed.Remove(_typed.Length - 1, 1);
                         break;
+                    case FormKeyboardKeys.Enter:
+                        // Enter types nothing; the handler still hears it.
+                        break;
                     default:
-                        // Enter falls through here too, so its enum name is appended to the typed
-                        // text like a letter.
                         _typed += k.Key;
                         break;
                 }

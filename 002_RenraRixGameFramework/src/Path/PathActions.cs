@@ -117,17 +117,35 @@ namespace RenraRix.GameFramework.Path
             // calls.
             if (Routes2.ContainsKey(route))
                 return Routes2[route] as PathRoute;
-            var pl = GetPathlineFromPosition(startpos);
-            var route1 = new PathRoute();
+            PathRoute route1 = null;
             // The search target is the start point of the line that holds endpos, not endpos
             // itself. Go2 then stops on any line whose GridPositions contain that point.
             Point ep = GetPathlineFromPosition(endpos).StartGridPoint;
-            route1.Lines.Add(pl);           
             int max = Int32.MaxValue;
-            // route1 is passed both as the working route and as the shortest result. When Go2
-            // finds a better route it swaps the reference out for a new object. If nothing is
-            // found, route1 keeps only the first line.
-            Go2(pl, route1, ep, ref max, ref route1);
+            // Every line that starts at startpos is tried, or every line through it when none
+            // starts there. A line that holds endpos, or ends at the target, is a route by
+            // itself; from the others Go2 searches on, and when it finds a better route it swaps
+            // the route1 reference out for a new object. If nothing is found, route1 keeps only
+            // the first line.
+            var firstlines = (from PathLine l in _pathlines where l.StartGridPoint == startpos select l).ToList();
+            if (firstlines.Count == 0)
+                firstlines = (from PathLine l in _pathlines where l.GridPositions.Contains(startpos) select l).ToList();
+            foreach (var pl in firstlines)
+            {
+                var r = new PathRoute();
+                r.Lines.Add(pl);
+                if (route1 == null)
+                    route1 = r;
+                if (!pl.GridPositions.Contains(endpos) && pl.EndGridPoint != ep)
+                    Go2(pl, r, ep, ref max, ref route1);
+                else if (pl.GetSize() < max)
+                {
+                    max = pl.GetSize();
+                    route1 = r;
+                }
+            }
+            route1.StartGridPoint = startpos;
+            route1.EndGridPoint = endpos;
             HandleShortestRoute(route1);
             return route1;
         }
@@ -137,12 +155,13 @@ namespace RenraRix.GameFramework.Path
         {
             // Deze berekend continu alle routese uit die je gebruikt om de kortste te berekenen
             var route = "";
-            // Every suffix of the found route is cached as well, keyed from its own start line to
-            // the same end point. For lines A,B,C ending at E, the keys are A>E, B>E and C>E.
-            // Later searches that pass through B can then stop early.
-            route = pr.Lines.First().StartGridPoint.X + "|" + pr.Lines.First().StartGridPoint.Y + " > " + pr.EndGridPoint.X + "|" + pr.EndGridPoint.Y;
+            // The route is cached under the points it was asked for, and every suffix as well,
+            // keyed from its own start line to the same end point. For lines A,B,C ending at E,
+            // the keys are S>E, B>E and C>E. Later searches that pass through B can then stop
+            // early.
+            route = pr.StartGridPoint.X + "|" + pr.StartGridPoint.Y + " > " + pr.EndGridPoint.X + "|" + pr.EndGridPoint.Y;
             if (!Routes2.ContainsKey(route))
-                Routes2[route] = new RouteV2(pr);   
+                Routes2[route] = new RouteV2(pr) { StartGridPoint = pr.StartGridPoint, EndGridPoint = pr.EndGridPoint };
             // Starts at 1 because the whole route (index 0) was already stored above.
             for (var i = 1; i < pr.Lines.Count; i++ )
             {
@@ -233,12 +252,16 @@ namespace RenraRix.GameFramework.Path
             foreach (PathLine pl in childs)
             {
                 var t2 = pl.StartGridPoint.X + "|" + pl.StartGridPoint.Y + " > " + endpos.X + "|" + endpos.Y;
-                // A cached route from this child wins at once, even if it is longer than one found
-                // so far. It also replaces the shortest with a route that starts at the child, not
-                // at the original start.
+                // A cached route from this child ends the search here: the route so far followed
+                // by the cached lines becomes the shortest when it is shorter than the best so far.
                 if (Routes2.ContainsKey(t2))
                 {
-                    shortest = (Routes2[t2] as RouteV2);
+                    route.Lines.AddRange((Routes2[t2] as RouteV2).Lines);
+                    if (route.GetRouteLength() < max)
+                    {
+                        max = route.GetRouteLength();
+                        shortest = route;
+                    }
                     return true;
                 }                
                 if (pl.GridPositions.Contains(endpos))
@@ -428,9 +451,9 @@ namespace RenraRix.GameFramework.Path
                 Point last = (from Point p in _points where p == pl.EndGridPoint select p).First();
                 var allpoints = new List<Point>();
                 allpoints.Add(last);
-                // Only lines whose end has a cell directly below it get a horizontal link. The
-                // sideways direction is chosen from where that cell lies.
-                var points = (from Point p in _points where p == (pl.EndGridPoint + new Size(0, 1)) select p).ToList();
+                // Only lines whose end has a cell directly below or above it get a horizontal link.
+                // The sideways direction is chosen from where that cell lies.
+                var points = (from Point p in _points where p == (pl.EndGridPoint + new Size(0, 1)) || p == (pl.EndGridPoint - new Size(0, 1)) select p).ToList();
                 foreach (var nextpoint in points)
                 {
                     var newx = new Point(1, 1);

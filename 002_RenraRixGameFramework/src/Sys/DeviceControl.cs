@@ -73,7 +73,7 @@ namespace RenraRix.GameFramework.Sys
 
                         if (m_userActivityHandle == null) return;
                         string strEventHandleName = (string)m_userActivityHandle;
-                        m_userActivityEvent = new EventWaitHandle(false, EventResetMode.AutoReset);
+                        m_userActivityEvent = new EventWaitHandle(false, EventResetMode.AutoReset, strEventHandleName);
                     }
                 }
 
@@ -97,6 +97,10 @@ namespace RenraRix.GameFramework.Sys
         {
             DEVMODE dm = new DEVMODE();
             dm.dmSize = (short)Marshal.SizeOf(typeof(DEVMODE));
+            // With the test flag (CDS_TEST) the device fills in the orientation field that
+            // dmFields names instead of changing it.
+            dm.dmFields = 0x800000;
+            ChangeDisplaySettingsEx(null, ref dm, IntPtr.Zero, 2, IntPtr.Zero);
             return dm.dmDisplayOrientation;
         }
         public void ChangeOrientation(int rotationmode)
