@@ -120,17 +120,14 @@ namespace RenraRix.GameFramework.Path
             PathRoute route1 = null;
             // The search target is the start point of the line that holds endpos, not endpos
             // itself. Go2 then stops on any line whose GridPositions contain that point.
-            Point ep = GetPathlineFromPosition(endpos).StartGridPoint;
+            Point ep = GetPathlinesFromPosition(endpos).FirstOrDefault().StartGridPoint;
             int max = Int32.MaxValue;
             // Every line that starts at startpos is tried, or every line through it when none
             // starts there. A line that holds endpos, or ends at the target, is a route by
             // itself; from the others Go2 searches on, and when it finds a better route it swaps
             // the route1 reference out for a new object. If nothing is found, route1 keeps only
             // the first line.
-            var firstlines = (from PathLine l in _pathlines where l.StartGridPoint == startpos select l).ToList();
-            if (firstlines.Count == 0)
-                firstlines = (from PathLine l in _pathlines where l.GridPositions.Contains(startpos) select l).ToList();
-            foreach (var pl in firstlines)
+            foreach (var pl in GetPathlinesFromPosition(startpos))
             {
                 var r = new PathRoute();
                 r.Lines.Add(pl);
@@ -161,7 +158,7 @@ namespace RenraRix.GameFramework.Path
             // early.
             route = pr.StartGridPoint.X + "|" + pr.StartGridPoint.Y + " > " + pr.EndGridPoint.X + "|" + pr.EndGridPoint.Y;
             if (!Routes2.ContainsKey(route))
-                Routes2[route] = new RouteV2(pr) { StartGridPoint = pr.StartGridPoint, EndGridPoint = pr.EndGridPoint };
+                Routes2[route] = new RouteV2(pr);
             // Starts at 1 because the whole route (index 0) was already stored above.
             for (var i = 1; i < pr.Lines.Count; i++ )
             {
@@ -342,23 +339,21 @@ namespace RenraRix.GameFramework.Path
         }
 
         /// <summary>
-        /// Haalt een pathline op m.b.v. de Logical castle positie
+        /// Haalt de pathlines op m.b.v. de Logical castle positie
         /// </summary>
         /// <param name="gridpos"></param>
         /// <returns></returns>
-        private PathLine GetPathlineFromPosition(Point gridpos)
+        private List<PathLine> GetPathlinesFromPosition(Point gridpos)
         {
-            // A line starting at the point is preferred. Only when none exists is any line that
-            // passes through it used. Returns null when neither exists, which GetShortestRoute
+            // Lines starting at the point are preferred. Only when none exists are the lines that
+            // pass through it used. The list is empty when neither exists, which GetShortestRoute
             // does not guard against.
             var l = (from PathLine pl in _pathlines where pl.StartGridPoint == gridpos select pl).ToList();
             if (l == null || l.Count == 0)
             {
                 l = (from PathLine pl in _pathlines where (from Point gp in pl.GridPositions where gp == gridpos select gp).Count() > 0 select pl).ToList();
-                if (l.Count == 0)
-                    return null;
             }
-            return l[0];
+            return l;
         }
 
         #region Pathline Polygon hull            

@@ -23,8 +23,8 @@ namespace RenraRix.GameFramework.Path
         }
         public RouteV2(PathRoute pr)
         {
-            this.StartGridPoint = pr.Lines.First().StartGridPoint;
-            this.EndGridPoint = pr.Lines.Last().EndGridPoint;
+            this.StartGridPoint = pr.StartGridPoint;
+            this.EndGridPoint = pr.EndGridPoint;
             // The line list of pr is shared, not copied, so later changes to pr.Lines show up here
             // too.
             this.Lines = pr.Lines;
