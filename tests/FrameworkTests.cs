@@ -1,7 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using RenraRix.Common;
 using RenraRix.GameFramework;
 using RenraRix.GameFramework.Keyboard;
 using RenraRix.GameFramework.Path;
@@ -32,6 +37,15 @@ namespace RenraRixGames.Tests
             PathRoute route = new PathActions(lines).GetShortestRoute(new Point(0, 0), new Point(2, 4));
             Assert.Equal(new[] { "0|0 - 0|2", "0|2 - 2|2", "2|2 - 2|4" }, route.Lines.ConvertAll(l => l.ToString()));
             Assert.Equal(9, route.GetRouteLength());
+
+            // Two lines from one junction reach the target; the shorter one, listed second, wins.
+            Point mid = new Point(5, 5);
+            List<PathLine> column = new List<PathLine> {
+                new PathLine(new Point(0, 5), new Point(0, 7), Point.Empty, Point.Empty, mid),
+                new PathLine(new Point(0, 0), new Point(0, 1), Point.Empty, Point.Empty, mid),
+                new PathLine(new Point(0, 1), new Point(0, 9), Point.Empty, Point.Empty, mid),
+                new PathLine(new Point(0, 1), new Point(0, 5), Point.Empty, Point.Empty, mid) };
+            Assert.Equal(new[] { "0|0 - 0|1", "0|1 - 0|5" }, new PathActions(column).GetShortestRoute(new Point(0, 0), new Point(0, 6)).Lines.ConvertAll(l => l.ToString()));
         }
 
         /// <summary>
@@ -80,6 +94,11 @@ namespace RenraRixGames.Tests
                         ring.Add(new Point(x, y));
             Assert.Contains(PathActions.GetPaths(ring, new Rectangle(0, 0, 10, 10)), l => l.GridPositions.Contains(new Point(2, 3)));
             AllRoutesReachTheirEnds(ring);
+
+            // A row that runs left from the top of a column to a dead end.
+            List<Point> corner = new List<Point> { new Point(0, 0), new Point(1, 0), new Point(2, 0), new Point(2, 1), new Point(2, 2) };
+            Assert.Contains(PathActions.GetPaths(corner, new Rectangle(0, 0, 10, 10)), l => l.GridPositions.Contains(new Point(0, 0)));
+            AllRoutesReachTheirEnds(corner);
         }
 
         [Fact]
@@ -109,6 +128,29 @@ namespace RenraRixGames.Tests
             a.UpdateElementPosition(le);
             Assert.True(a.Done);
             Assert.Equal(new Rectangle(100, 40, 10, 10), le.ElementPosition);
+
+            // A delayed start: once it starts, its timer stops.
+            Animation delayed = new Animation(new Point(100, 100), new Point(100, 40), MovingDirection.Vertical, 30);
+            delayed.AddDelay(TimeSpan.Zero);
+            for (int i = 0; i < 200 && !delayed.Started; i++)
+            {
+                Thread.Sleep(10);
+                System.Windows.Forms.Application.DoEvents();
+            }
+            Assert.True(delayed.Started);
+            Assert.False(TestGame.Field<System.Windows.Forms.Timer>(delayed, "_timer").Enabled);
+        }
+
+        [Fact]
+        public void MathsShufflesAndDraws()
+        {
+            List<int> cards = Enumerable.Range(0, 300).ToList();
+            Assert.True(Task.Run(() => cards.ShuffleList()).Wait(10000));
+            Assert.Equal(Enumerable.Range(0, 300), cards.OrderBy(c => c));
+            bool[] coins = Enumerable.Range(0, 200).Select(i => Maths.Random()).ToArray();
+            Assert.Contains(true, coins);
+            Assert.Contains(false, coins);
+            Assert.All(Enumerable.Range(0, 20).Select(i => Maths.RandomDouble()), d => Assert.InRange(d, 0.0, 0.9999999));
         }
 
         [Fact]
@@ -209,6 +251,22 @@ namespace RenraRixGames.Tests
 
                 Assert.Equal(new[] { FormKeyboard.FormKeyboardKeys.A, FormKeyboard.FormKeyboardKeys.B, FormKeyboard.FormKeyboardKeys.Backspace, FormKeyboard.FormKeyboardKeys.Enter }, typed.ToArray());
                 Assert.Equal("A", TestGame.Field<string>(keyboard, "_typed"));
+
+                // A machine whose locale writes a decimal comma lays out the same keys.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    keyboard = new FormKeyboard(new Rectangle(0, 0, 800, 480));
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
+                Assert.Equal(keys.Select(k => k.Position), TestGame.Field<List<FormKeyboardKey>>(keyboard, "_keys").Select(k => k.Position));
+
+                // A keyboard background comes from the embedded images when it is not on disk.
+                Assert.Equal(GameFrameworkStatics.GetEmbeddedBitmap(".Backgrounds.options_playername.jpg").Size, GameFrameworkStatics.GetContentBitmap("\\Backgrounds\\options_playername.jpg").Size);
             }
         }
 
@@ -228,6 +286,14 @@ namespace RenraRixGames.Tests
             plain.AddInnerItems(new List<Menuitem> { new Menuitem() { Name = "a" }, new Menuitem() { Name = "b" } });
             plain.ItemAction(false);
             Assert.Equal("a", plain.GetActiveInnerItem().Name);
+
+            // The active item keeps bouncing frame after frame.
+            Menuitem bouncing = new Menuitem("quit", new Rectangle(0, 0, 10, 10), MenuItemAction.Quitgame) { Active = true };
+            using (Bitmap b = new Bitmap(20, 20))
+            using (Graphics g = Graphics.FromImage(b))
+                for (int i = 0; i < 12; i++)
+                    bouncing.Draw(g);
+            Assert.NotEqual(0, bouncing.Bounceamount);
 
             using (new TestGame())
             {

@@ -90,6 +90,15 @@ namespace RenraRixGames.Tests
                 Assert.False(game.Message.Active);
                 Assert.False(TestGame.Field<bool>(game, "pauze"));
                 Assert.DoesNotContain(TestGame.Field<List<Card>>(game, "_playingcards"), c => c.Selected);
+
+                // At the table too, the deal button takes no tap while the message is up.
+                g.gf_switchformhandler("menu");
+                g.Tap(MenuItem(g, "poker"));
+                GameForm poker = g.Screen("poker");
+                g.Activate(true);
+                g.Tap(TestGame.Center(TestGame.Field<Dictionary<string, Menuitem>>(poker, "_buttons")["deal"].Position));
+                Assert.True(poker.Message.Active);
+                Assert.Equal(Gamestate.NewDeck, TestGame.Field<RenraRix.Games.PokerTwist.Poker.PokerGame>(poker, "_pg").GameState);
             }
         }
 

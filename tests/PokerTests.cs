@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using RenraRix.GameFramework;
 using RenraRix.GameFramework.Keyboard;
 using RenraRix.Games.PokerTwist;
@@ -22,6 +25,17 @@ namespace RenraRixGames.Tests
         private static Card NewCard(CardNumber n, CardType t)
         {
             return new Card(new Rectangle(0, 0, 10, 10), null, null) { Number = n, Type = t };
+        }
+
+        /// <summary>
+        /// Cards from two-character codes, rank then suit: "9h" is the nine of hearts.
+        /// </summary>
+        private static List<Card> Cards(string codes)
+        {
+            List<Card> cards = new List<Card>();
+            for (int i = 0; i < codes.Length; i += 2)
+                cards.Add(NewCard((CardNumber)"23456789jqka".IndexOf(codes[i]), (CardType)"cdhs".IndexOf(codes[i + 1])));
+            return cards;
         }
 
         private static uint Value(string cards)
@@ -88,6 +102,42 @@ namespace RenraRixGames.Tests
                     NewCard(CardNumber.Number3, CardType.Club), NewCard(CardNumber.Number5, CardType.Diamond), NewCard(CardNumber.Number8, CardType.Heart));
                 Assert.Equal(-900, GameFrameworkStatics.Gamescore._Score);
                 Assert.Contains("None", TestGame.Field<ScoreMessage>(g.Screen("game"), "_message").Message);
+
+                // A card moved to another height lifts its numbers with it when held.
+                GameForm f = g.Screen("game");
+                Card moved = TestGame.Field<List<Card>>(f, "_playingcards")[0];
+                moved.Position = new Point(moved.ElementPosition.X, moved.ElementPosition.Y - 100);
+                Assert.Equal(TestGame.Field<Point>(moved, "_topleftnumberlocation").Y - moved.ElementPosition.Height / 20, TestGame.Field<Point>(moved, "_topleftselectedrectangle").Y);
+
+                // Time runs out before the second draw: the draw button scores nothing while the
+                // message is up, and leaving with no high score takes the message down.
+                Point button = TestGame.Center(TestGame.Field<Dictionary<string, LevelElement>>(f, "_buttons")["deal"].ElementPosition);
+                g.Tap(button);
+                f.Act();
+                g.Tap(button);
+                f.Act();
+                f.GetType().GetField("_donetime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, new TimeSpan(0, 5, 0));
+                f.Act();
+                Assert.Equal("timesup", f.Message.MenuItems[0].Name);
+                g.Tap(button);
+                Assert.Equal(-900, GameFrameworkStatics.Gamescore._Score);
+                g.Tap(TestGame.Center(f.Message.MenuItems[0].Position));
+                Assert.Equal("menu", g.ActiveName);
+                Assert.False(f.Message.Active);
+            }
+        }
+
+        [Fact]
+        public void CardsScoreKeepsTheStrongerHand()
+        {
+            using (new TestGame())
+            {
+                CardFunctions cf = new CardFunctions();
+                Assert.Equal(ScoreTypes.FourOfAKind, cf.GetCardsScore(Cards("2c2d2h2s9c9d5h")));
+                Assert.Equal(ScoreTypes.TwoPairs, cf.GetCardsScore(Cards("2c2d9c9d5h5skh")));
+                Assert.Equal(ScoreTypes.FullHouse, cf.GetCardsScore(Cards("2c2d2h9c9d9hks")));
+                Assert.Equal(ScoreTypes.FullHouse, cf.GetCardsScore(Cards("2c2d9c9dkskhkd")));
+                Assert.Equal(ScoreTypes.Flush, cf.GetCardsScore(Cards("3h4h5h6s7cjhkh")));
             }
         }
 
@@ -179,6 +229,23 @@ namespace RenraRixGames.Tests
                 g.Tap(TestGame.Center(options["check"].Position));
                 RunTable(f, pg, NoSeat);
                 Assert.True(buttons["draw"].Active);
+            }
+
+            // The big blind goes all-in against a bet above its stack but below its stack and
+            // blind together, and the small blind calls a bet above both: every chip goes in, and
+            // the pot gets just those chips.
+            using (TestGame g = new TestGame())
+            {
+                PokerGame pg;
+                Dictionary<string, Menuitem> buttons, options;
+                OpenTable(g, out pg, out buttons, out options);
+                g.Tap(TestGame.Center(buttons["deal"].Position));
+                PokerPlayer blind = pg.Players.First(p => p.CreditsPayed == 10);
+                blind.action__setdescission(blind.credits_get() + 5, PokerPlayerState.AllIn);
+                PokerPlayer small = pg.Players.First(p => p.CreditsPayed == 5);
+                small.action__setdescission(200, PokerPlayerState.Called);
+                Assert.Equal(0, blind.credits_get() + small.credits_get());
+                Assert.Equal(400, pg.Pot + pg.Players.Sum(p => p.credits_get()));
             }
         }
 
@@ -331,6 +398,23 @@ namespace RenraRixGames.Tests
                 Assert.True(highbad.Count(s => s == PokerPlayerState.Folded) > 150);
                 List<PokerPlayerState> lowgood = Enumerable.Range(0, 200).Select(i => dh.GetDescission(Gamestate.PreFlop, 100, 0, 0.9)).ToList();
                 Assert.All(lowgood, s => Assert.Contains(s, new[] { PokerPlayerState.Raised, PokerPlayerState.AllIn }));
+
+                // A table with no chance option for the cards decides by the levels alone.
+                TestGame.Field<Dictionary<Gamestate, List<PokerDescission>>>(dh, "descissions")[Gamestate.River].RemoveAll(d => d.Chance > 0);
+                Assert.All(Enumerable.Range(0, 20).Select(i => dh.GetDescission(Gamestate.River, 100, 30, 0.1)), s => Assert.Equal(PokerPlayerState.Folded, s));
+
+                // A machine whose locale writes a decimal comma reads the same chances.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    dh = new DescissionHandler();
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
+                Assert.All(TestGame.Field<Dictionary<Gamestate, List<PokerDescission>>>(dh, "descissions")[Gamestate.River].Where(d => d.Chance > 0), d => Assert.Equal(0.05, d.Chance));
             }
         }
     }

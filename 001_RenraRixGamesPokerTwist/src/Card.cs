@@ -202,11 +202,12 @@ namespace RenraRix.Games.PokerTwist
             set
             {
                 // Runs first because the symbol rectangle and number points derive from
-                // ElementPosition. The property is write-only.
+                // ElementPosition, and the number points before InitSelectedCard, which copies
+                // them. The property is write-only.
                 UpdatePosition(value);
                 _symboldimensions = GetSymbolLocation();
-                InitSelectedCard();
                 SetNumberLocations();
+                InitSelectedCard();
             }
         }
         #endregion Public Properties

@@ -143,8 +143,10 @@ namespace RenraRix.Games.PokerTwist
                     {
                         maxchance = hands[m][t];
                         foundhandrank = m;
-                        // The column index itself becomes the hand type.
+                        // The column index itself becomes the hand type, and the score of the
+                        // same number.
                         maxHand = (Hand.HandTypes)t;
+                        maxScore = (ScoreTypes)t;
                     }
                 }
             }
@@ -230,11 +232,12 @@ namespace RenraRix.Games.PokerTwist
                 else
                     score = ScoreTypes.Flush;
 
-            if (score == ScoreTypes.None)
+            if (score == ScoreTypes.None || score == ScoreTypes.Straight)
             {
                 var groupbytype = cards.ToList().GroupBy(c => c.Type);
                 int countflush = groupbytype.Max(c => c.Count());
-                // Five or more cards of one suit make a flush even without a run.
+                // Five or more cards of one suit make a flush even without a run, and beat a
+                // straight of other suits.
                 if (countflush > 4)
                 {
                     score = ScoreTypes.Flush;
@@ -250,17 +253,18 @@ namespace RenraRix.Games.PokerTwist
         private ScoreTypes CheckPairs(List<Card> cards)
         {
             ScoreTypes score = ScoreTypes.None;
-            // Groups are combined in order. A pair plus a three makes a full house, two pairs make
-            // two pairs, and four of a number sets four of a kind.
+            // Groups are combined in order. A pair plus a three, or two threes, make a full house,
+            // two pairs make two pairs, and four of a number sets four of a kind. A group never
+            // lowers a stronger score found before it.
             foreach (var group in cards.ToList().GroupBy(c => c.Number))
             {
                 int ccount = group.Count();
                 if (ccount < 2) continue;
                 else if (ccount == 2 && score == ScoreTypes.Pair) score = ScoreTypes.TwoPairs;
                 else if (ccount == 2 && score == ScoreTypes.ThreeOfAKind) score = ScoreTypes.FullHouse;
-                else if (ccount == 2) score = ScoreTypes.Pair;
-                else if (ccount == 3 && score == ScoreTypes.Pair) score = ScoreTypes.FullHouse;
-                else if (ccount == 3) score = ScoreTypes.ThreeOfAKind;
+                else if (ccount == 2 && score == ScoreTypes.None) score = ScoreTypes.Pair;
+                else if (ccount == 3 && score >= ScoreTypes.Pair && score <= ScoreTypes.ThreeOfAKind) score = ScoreTypes.FullHouse;
+                else if (ccount == 3 && score == ScoreTypes.None) score = ScoreTypes.ThreeOfAKind;
                 else if (ccount == 4) score = ScoreTypes.FourOfAKind;
             }
             return score;

@@ -72,6 +72,8 @@ namespace RenraRix.Games.PokerTwist
             GameFrameworkStatics.Gamescore.SetCustomField("sets", 0);
             _cardf = new CardFunctions();
 
+            if (_scorefont != null) _scorefont.Dispose();
+            if (_scorebrush != null) _scorebrush.Dispose();
             _scorefont = new Font("BROADWAY", 14.0f, System.Drawing.FontStyle.Bold);
             _scorebrush = new SolidBrush(Color.White);
             
@@ -338,6 +340,7 @@ namespace RenraRix.Games.PokerTwist
             switch (name)
             {
                 case "timesup":
+                    Message.Active = false;
                     StopGame(); 
                     break;
                 case "highscore_ok":
@@ -365,13 +368,15 @@ namespace RenraRix.Games.PokerTwist
         }
         public override void MouseUp(System.Drawing.Point p)
         {
-            // A tap that closes a message reaches no card.
+            // A tap that closes a message reaches no card, and a tap while a message is shown
+            // reaches no button.
             bool paused = pauze;
+            bool messageshown = Message != null && Message.Active;
             base.MouseUp(p);
             foreach(var action in _buttons)
             {
                 var button = action.Value;
-                if (button.Active == false)
+                if (button.Active == false || messageshown)
                     continue;
                 // Buttons are tested before the pauze check, so the deal button can start a paused
                 // game. Active flags change only in Act, so a click that moves _gamestate cannot

@@ -427,7 +427,7 @@ namespace RenraRix.Games.PokerTwist
       if(logfile != null && logfile.ToString().Equals("On"))
       {
         // The name has no directory, so the file is written to the current working directory.
-        string filename = "pokerlog_" + DateTime.Now.ToString("ddMMyy_hhmmss") + ".txt";
+        string filename = "pokerlog_" + DateTime.Now.ToString("ddMMyy_HHmmss") + ".txt";
         using (var writer = new StreamWriter(filename))
         {
           // ToArray takes a snapshot. Each entry is cast to string, which works because
@@ -494,7 +494,10 @@ namespace RenraRix.Games.PokerTwist
      #region mouseaction
     public override void MouseUp(Point p)
     {
+      // A tap while a message is shown reaches only the message.
+      bool messageshown = Message != null && Message.Active;
       base.MouseUp(p);
+      if (messageshown) return;
       // Hit testing goes in this order: deal/draw/OK and the logging switch, then decision
       // options, then raise amounts. The first hit ends the search.
       foreach (Menuitem b in _buttons.Values.Where(b => b.Active))

@@ -90,6 +90,9 @@ namespace RenraRix.Games.PokerTwist
                 g.DrawString(_highscore._Score.ToString(), this._scorefont, this._scorebrush, (float)(rectangle.Left + rectangle.Width), (float)(rectangle.Top + (num * rectangle.Height / 10)), stringFormat2);
                 num++;
             }
+            stringFormat.Dispose();
+            stringFormat1.Dispose();
+            stringFormat2.Dispose();
             this.LoadHighscores("texasholdm", 3);
             // Every lower-table column starts at 60% of the height and is 60% tall. Rows use the
             // same tenth-of-height step; at form height 480 the rows are at 316, 345 and 374.

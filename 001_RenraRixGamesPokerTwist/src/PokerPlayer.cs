@@ -162,10 +162,10 @@ namespace RenraRix.Games.PokerTwist
             // paid this round is taken off further down.
             int _bet = bet;
             State = state;
-            if (State == PokerPlayerState.AllIn && _bet < Credits)
+            if (State == PokerPlayerState.AllIn && _bet < Credits + CreditsPayed)
             {
-                // All-in sets the target above the remaining chips, so the short-stack branch
-                // below takes every chip left.
+                // All-in sets the target to at least the remaining chips plus what was paid this
+                // round, so every chip left is paid below.
                 _bet = Credits + CreditsPayedTotal;
             }
             else if (State == PokerPlayerState.Folded)

@@ -49,9 +49,12 @@ namespace RenraRix.GameFramework
 
         void _timer_Tick(object sender, EventArgs e)
         {
+            // Once the delay is over the timer has done its work and is released.
             if ((DateTime.Now - _start) > _delay)
             {
                 this.Started = true;
+                _timer.Enabled = false;
+                _timer.Dispose();
             }
         }
 

@@ -147,12 +147,13 @@ namespace RenraRix.GameFramework
         }
         public void Reset()
         {
-            if (_bmpBackground != null) _bmpBackground.Dispose();
+            Bitmap old = _bmpBackground;
             // The file is loaded as the constructor loads it: for resolution WVGA and file sky.gif
-            // the resource is Images.WVGA.Backgrounds.sky.gif. The old bitmap is disposed before
-            // the new one is loaded.
+            // the resource is Images.WVGA.Backgrounds.sky.gif. The old bitmap is disposed once the
+            // new one is loaded, so a load that fails keeps it.
             string rname = "Images." + GameFrameworkStatics.Systemsettings.GameDeviceResoltuion + ".Backgrounds." + _filename;
             _bmpBackground = new Bitmap(GameFrameworkStatics.GetStream(rname));
+            if (old != null) old.Dispose();
         }
         public Background(){ //For XML Deserialization!!
         }

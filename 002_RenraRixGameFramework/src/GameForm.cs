@@ -143,7 +143,7 @@ namespace RenraRix.GameFramework
 		
 		public void InitBackground(Color c , Rectangle r)
 		{
-		    this._backgrounds.Add(new Background() { BackgroundColor = c });
+		    this._backgrounds.Add(new Background() { BackgroundColor = c, GameArea = r });
 		}
 
 		public virtual void Draw(Graphics g)

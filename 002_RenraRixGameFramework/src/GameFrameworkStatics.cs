@@ -232,15 +232,17 @@ namespace RenraRix.GameFramework
             try
             {
                 // This is a file-system path under App_data\Images\ followed directly by the
-                // resolution name.
+                // resolution name. The embedded resource has the same name with dots for the
+                // backslashes, as GetEmbeddedBitmap names it: "\Keyboard\a.gif" gives
+                // Images.WVGA.Keyboard.a.gif.
                 string path = GetContentPath() + @"Images\" + Systemsettings.GameDeviceResoltuion + filepath;
 
-                Stream file = GetContentStream(path);
+                Stream file = GetStream("Images." + Systemsettings.GameDeviceResoltuion + filepath.Replace('\\', '.'));
                 if (file == null)
                 {
-                    file = GetStream(path);
+                    file = File.OpenRead(path);
                 }
-                bmp = new Bitmap(path);
+                bmp = new Bitmap(file);
             }
             catch (Exception e)
             {

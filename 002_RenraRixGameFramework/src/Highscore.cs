@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using System.IO;
 using System.Collections;
+using System.Security;
 
 #endregion
 
@@ -341,7 +342,7 @@ namespace RenraRix.GameFramework
             {
                 foreach (DictionaryEntry entry in _customfields)
                 {
-                    customfields += string.Format("<{0}>{1}</{0}>",entry.Key,entry.Value);
+                    customfields += string.Format("<{0}>{1}</{0}>",entry.Key,SecurityElement.Escape(Convert.ToString(entry.Value)));
                 }
             }
 
@@ -350,7 +351,7 @@ namespace RenraRix.GameFramework
             string result = 
                 @"
                     <Score>
-                        <_Name>" + _name + @"</_Name>
+                        <_Name>" + SecurityElement.Escape(_name) + @"</_Name>
                         <_Score>"+_score+ @"</_Score>
                         <_Level>" + _level + @"</_Level>
                         <_DateTime>" + _dateTime + @"</_DateTime>

@@ -209,8 +209,10 @@ namespace RenraRix.GameFramework
         /// <param name="inneritems"></param>
         public void AddInnerItems(List<Menuitem> inneritems)
         {
-            // The list is kept as given, not copied, and no item is marked Active here.
+            // The list is kept as given, not copied, and no item is marked Active here. An active
+            // index past the new list's end goes back to the first item.
             _innerItems = inneritems;
+            if (_innerItems != null && _activeinneritem >= _innerItems.Count) _activeinneritem = 0;
         }
         /// <summary>
         /// Add a list of menuitems (horizontal)
@@ -230,7 +232,9 @@ namespace RenraRix.GameFramework
                 m1.IsChild = true;
                 _innerItems.Add(m1);
             }
-            // An empty array has no item at this index, so this line throws.
+            // An active index past the new list's end goes back to the first item. An empty
+            // array has no item at this index, so the next line throws.
+            if (_activeinneritem >= _innerItems.Count) _activeinneritem = 0;
             _innerItems[_activeinneritem].Active = true;
         }
         public bool HasInnerItems()
@@ -307,6 +311,8 @@ namespace RenraRix.GameFramework
                 // item is in the cycle.
                 int bounceamount = (_bounceup) ? -1 : 1;
                 Bounceamount+=bounceamount;
+                // The count steps over 0, which would switch the bounce off.
+                if (Bounceamount == 0) Bounceamount += bounceamount;
                 if (Math.Abs(Bounceamount) > Bouncemax / 2) _bounceup = !_bounceup;
 
                 bounce.X += bounceamount;

@@ -71,7 +71,7 @@ namespace RenraRix.Games.PokerTwist.Poker
             // Options with a positive Chance are a random override. Only the first match for the
             // chance level is rolled, whatever the bet level.
             var descdice = descissions[state].Where(k => k.Cards == chance && k.Chance > 0);
-            if (descdice != null)
+            if (descdice.Any())
             {
                 Random rnd = new Random();
                 // A Chance of 0.25 inverts to 4, so Next(4) picks that option about one time in

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -163,9 +164,9 @@ namespace RenraRix.Games.PokerTwist.Poker
             }
             if (!string.IsNullOrEmpty(chance))
             {
-                // double.Parse follows the current culture's decimal separator, so the text that
-                // parses depends on the machine locale. Text that does not parse throws.
-                this.Chance = double.Parse(chance.ToLower());
+                // The chance is written with a dot, whatever the machine locale. Text that does
+                // not parse throws.
+                this.Chance = double.Parse(chance.ToLower(), CultureInfo.InvariantCulture);
             }
         }
 

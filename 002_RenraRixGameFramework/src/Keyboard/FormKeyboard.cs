@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.Drawing;
 using System.Linq;
@@ -36,7 +37,8 @@ namespace RenraRix.GameFramework.Keyboard
 
             System.IO.Stream s = GameFrameworkStatics.GetContentStream("Keyboard.xml");
             // The document is loaded from the content path; the stream opened above is not used
-            // for loading.
+            // for loading, and is closed.
+            if (s != null) s.Dispose();
             _xdoc.Load(GameFrameworkStatics.GetContentPath() + "Keyboard.xml");
 
             _keyfont = new Font(FontFamily.GenericMonospace, 12f, FontStyle.Bold);
@@ -81,12 +83,12 @@ namespace RenraRix.GameFramework.Keyboard
         private void ReadLayout()
         {
             XmlElement xe = _xdoc["KeyboardConfig"];
-            // Sizes in the config are fractions of the form: widths and the margin scale with form
-            // width, heights with form height. Example: width 800 and KeyWidth 0.08 give 64-pixel
-            // keys.
-            int w = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(xe["KeyWidth"].InnerText));
-            int h = Common.Maths.ParseInt(_formdimensions.Height * double.Parse(xe["KeyHeight"].InnerText));
-            int m = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(xe["Marge"].InnerText));
+            // Sizes in the config are fractions of the form, written with a dot whatever the
+            // machine locale: widths and the margin scale with form width, heights with form
+            // height. Example: width 800 and KeyWidth 0.08 give 64-pixel keys.
+            int w = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(xe["KeyWidth"].InnerText, CultureInfo.InvariantCulture));
+            int h = Common.Maths.ParseInt(_formdimensions.Height * double.Parse(xe["KeyHeight"].InnerText, CultureInfo.InvariantCulture));
+            int m = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(xe["Marge"].InnerText, CultureInfo.InvariantCulture));
 
             // Background is optional; without it Draw skips the image.
             if (xe["Background"] != null)
@@ -98,10 +100,10 @@ namespace RenraRix.GameFramework.Keyboard
             XmlElement layoutelem = xe["Layout"];
 
             _layout = new Rectangle();
-            _layout.X = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(layoutelem["X"].InnerText));
-            _layout.Y = Common.Maths.ParseInt(_formdimensions.Height * double.Parse(layoutelem["Y"].InnerText));
-            _layout.Width = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(layoutelem["Width"].InnerText));
-            _layout.Height = Common.Maths.ParseInt(_formdimensions.Height * double.Parse(layoutelem["Height"].InnerText));
+            _layout.X = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(layoutelem["X"].InnerText, CultureInfo.InvariantCulture));
+            _layout.Y = Common.Maths.ParseInt(_formdimensions.Height * double.Parse(layoutelem["Y"].InnerText, CultureInfo.InvariantCulture));
+            _layout.Width = Common.Maths.ParseInt(_formdimensions.Width * double.Parse(layoutelem["Width"].InnerText, CultureInfo.InvariantCulture));
+            _layout.Height = Common.Maths.ParseInt(_formdimensions.Height * double.Parse(layoutelem["Height"].InnerText, CultureInfo.InvariantCulture));
             // Only the exact string "True" enables the outline; any other casing counts as false.
             _drawlayoutoutline = layoutelem["DrawOutline"].InnerText.Equals("True");
 
@@ -137,10 +139,10 @@ namespace RenraRix.GameFramework.Keyboard
                         mw = int.Parse(k.Attributes["width"].Value);
 
                     FormKeyboardKey fkk = new FormKeyboardKey() { Name = kn, Text = kt};
-                    // A wide key spans its full units including the inner margins, while a single
-                    // key leaves out the trailing margin, so wide keys end where the next key
+                    // A wide key spans its full units including the inner margins, and like a
+                    // single key leaves out the trailing margin, so it ends where the next key
                     // begins minus that margin.
-                    fkk.Position = new Rectangle(x, y, mw > 1 ? (w + m) * mw : w, h);
+                    fkk.Position = new Rectangle(x, y, mw > 1 ? (w + m) * mw - m : w, h);
                     // The lookup uses the name attribute when present, else the upper-cased text;
                     // a name not among A-Z, ENTER or BACKSPACE throws KeyNotFoundException and
                     // stops construction.

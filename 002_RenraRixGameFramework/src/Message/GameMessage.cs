@@ -34,6 +34,7 @@ namespace RenraRix.GameFramework.Message
         {
             set
             {
+                if (_textbrush != null) _textbrush.Dispose();
                 _textbrush = new SolidBrush(value);
             }
         }
@@ -58,8 +59,11 @@ namespace RenraRix.GameFramework.Message
 
         private void InitBackground()
         {
-            // The file name is looked up under the ".Messages." resource path.
+            // The file name is looked up under the ".Messages." resource path. A bitmap loaded
+            // before is released once the new one is in.
+            Bitmap old = _background;
             _background = GameFrameworkStatics.GetEmbeddedBitmap(".Messages." + _filename);
+            if (old != null) old.Dispose();
         }
 
         private void Init()

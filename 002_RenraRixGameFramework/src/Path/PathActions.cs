@@ -38,9 +38,8 @@ namespace RenraRix.GameFramework.Path
                 PathLine start = _pathlines[i];
                 foreach (PathLine localstart in from PathLine pl in _pathlines where pl != start select pl)
                 {
-                    // Contains(null) on route objects is true only when Routes holds a null entry,
-                    // so this skip rarely fires.
-                    if ((from PathRoute ip in Routes where ip.StartGridPoint == start.StartGridPoint && ip.EndGridPoint == localstart.EndGridPoint select ip).Contains(null))
+                    // A route already held for this start and end is not built again.
+                    if ((from PathRoute ip in Routes where ip.StartGridPoint == start.StartGridPoint && ip.EndGridPoint == localstart.EndGridPoint select ip).Any())
                     {
                         continue; // Reeds aanwezig
                     }
@@ -234,6 +233,7 @@ namespace RenraRix.GameFramework.Path
         private bool Go2(PathLine start, PathRoute route, Point endpos, ref int max, ref PathRoute shortest)
         {
             bool found = false;            
+            PathLine targetline = null;
             // A child has to continue from this line's end, must not simply turn back to where
             // this line started, and must not end at the start of a line already on the route.
             // That last rule stops cycles.
@@ -267,16 +267,17 @@ namespace RenraRix.GameFramework.Path
                     r.Lines.AddRange(route.Lines);
                     r.Lines.Add(pl);
                     found = true;
-                    // The target line is added to the live route before measuring, so size
-                    // includes that line. route is also left longer for the later siblings in this
-                    // loop.
-                    route.Lines.Add(pl);
-                    var size = route.GetRouteLength();
+                    // The route with the target line is measured on its own copy; route itself
+                    // takes the shortest target line only after the loop, so the later siblings
+                    // here start from it as it was.
+                    var size = r.GetRouteLength();
                     if (size < max)
                     {
                         max = size;
                         shortest = r;
                     }
+                    if (targetline == null || pl.GetSize() < targetline.GetSize())
+                        targetline = pl;
                 }
                 else 
                 {
@@ -299,8 +300,11 @@ namespace RenraRix.GameFramework.Path
                 }
             }
 
-            // Only reports whether this level itself reached the target. A match found deeper or
-            // through the cache is recorded in shortest but does not make this return true.
+            // Only reports whether this level itself reached the target, and then route ends with
+            // the target line. A match found deeper is recorded in shortest but does not make
+            // this return true.
+            if (targetline != null)
+                route.Lines.Add(targetline);
             return found;
         }
         
@@ -447,12 +451,12 @@ namespace RenraRix.GameFramework.Path
                 var allpoints = new List<Point>();
                 allpoints.Add(last);
                 // Only lines whose end has a cell directly below or above it get a horizontal link.
-                // The sideways direction is chosen from where that cell lies.
+                // It runs to the right, or to the left when the end has no cell on its right.
                 var points = (from Point p in _points where p == (pl.EndGridPoint + new Size(0, 1)) || p == (pl.EndGridPoint - new Size(0, 1)) select p).ToList();
                 foreach (var nextpoint in points)
                 {
                     var newx = new Point(1, 1);
-                    if (nextpoint.X < start.X)
+                    if (!_points.Contains(start + new Size(1, 0)))
                         newx.X = -1;
                     // finished is not reset per nextpoint, so only the first point below gets a
                     // walk.
@@ -479,7 +483,9 @@ namespace RenraRix.GameFramework.Path
                             last = nextpoints.First();
                         }
                     }
-                    if (pl.EndGridPoint != last)
+                    // A walk to the left that stops at a line's start makes no new link: the walk to
+                    // the right from there makes the same one.
+                    if (pl.EndGridPoint != last && (newx.X > 0 || !Lines.Any(p => p.StartGridPoint == last)))
                     {
                         Point mid = new Point(firstelement.Width / 2, firstelement.Height / 2);
                         var X1 = new Point(pl.StartGridPoint.X * firstelement.Width, pl.StartGridPoint.Y * firstelement.Height);

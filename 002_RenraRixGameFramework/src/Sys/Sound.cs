@@ -77,7 +77,9 @@ namespace RenraRix.GameFramework.Sys
             // device.
             Stream stream = GameFrameworkStatics.GameAssembly.GetManifestResourceStream(filename);
             sp.Stream = stream;
-            sp.PlayLooping();
+            // With sound off the player is kept silent, for RestartLoopingSoundV3 once it is on.
+            if (GameFrameworkStatics.Soundvolume != SoundVolumes.OFF)
+                sp.PlayLooping();
             _players[returnValue] = sp;
             return returnValue;
         }

@@ -20,7 +20,7 @@ namespace RenraRix.Common
 
 		public static bool Random()
 		{
-			return Math.Abs(r.Next()) == 0;
+			return r.Next(2) == 0;
 		}
 
 		/// <summary>
@@ -33,7 +33,7 @@ namespace RenraRix.Common
 
 		public static double RandomDouble()
 		{
-			return r.Next();
+			return r.NextDouble();
 		}
 
 		public static void ShuffleList<T>(this IList<T> list)
@@ -42,15 +42,16 @@ namespace RenraRix.Common
 			int n = list.Count;
 			while (n > 1)
 			{
-				byte[] box = new byte[1];
+				byte[] box = new byte[4];
 				do provider.GetBytes(box);
-				while (!(box[0] < n * (Byte.MaxValue / n)));
-				int k = (box[0] % n);
+				while (!(BitConverter.ToUInt32(box, 0) < n * (UInt32.MaxValue / n)));
+				int k = (int)(BitConverter.ToUInt32(box, 0) % n);
 				n--;
 				var value = list[k];
 				list[k] = list[n];
 				list[n] = value;
 			}
+			provider.Dispose();
 		}
 
 		public static void shuffleArray(object[] a)
@@ -60,7 +61,8 @@ namespace RenraRix.Common
 			{
 
 				object temp = a.GetValue(i);
-				int r = Maths.r.Next(a.Length);
+				// Each position swaps with itself or a later one, so every order is equally likely.
+				int r = i + Maths.r.Next(n - i);
 
 				// Swap
 				a[i] = a[r];
