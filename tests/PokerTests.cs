@@ -138,6 +138,7 @@ namespace RenraRixGames.Tests
                 Assert.Equal(ScoreTypes.FullHouse, cf.GetCardsScore(Cards("2c2d2h9c9d9hks")));
                 Assert.Equal(ScoreTypes.FullHouse, cf.GetCardsScore(Cards("2c2d9c9dkskhkd")));
                 Assert.Equal(ScoreTypes.Flush, cf.GetCardsScore(Cards("3h4h5h6s7cjhkh")));
+                Assert.Equal(ScoreTypes.StraightFlush, cf.GetCardsScore(Cards("5h6h7h8h9hjc2d")));
             }
         }
 

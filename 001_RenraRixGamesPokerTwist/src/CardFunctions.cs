@@ -208,11 +208,12 @@ namespace RenraRix.Games.PokerTwist
             // 5,6,7,8,9 gives 9-5=4.
             cards = cards.ToList().OrderBy(c => (int)c.Number).ToList();
             List<Card> flushcards = new List<Card>();
-            // Each window of five is tested. The last match wins, so the highest run is kept.
+            // Each window of five is tested. The last match wins, so the highest run is kept,
+            // unless only the run found before it shares one suit.
             for(int t=0; t < cards.Count-4; t++)
             {
                 int rnd = (int)cards[t + 4].Number - (int)cards[t].Number;
-                if (rnd == 4)
+                if (rnd == 4 && (flushcards.GroupBy(c => c.Type).Count() != 1 || cards.GetRange(t, 5).GroupBy(c => c.Type).Count() == 1))
                 {
                     score = ScoreTypes.Straight;
                     flushcards = new List<Card>();
