@@ -214,7 +214,7 @@ namespace RenraRix.GameFramework
         {
             // Builds a resource-name prefix from the module name: "Game.exe" gives
             // "Game.App_data.".
-            return GameAssembly.ManifestModule.Assembly.ManifestModule.Name.ToString().Replace(".exe", "") + ".App_data.";
+            return GameAssembly.ManifestModule.Assembly.ManifestModule.Name.Replace(".exe", "") + ".App_data.";
         }
 
 

@@ -486,7 +486,7 @@ namespace RenraRix.Games.PokerTwist
             var score = Hand.Evaluate(hand, 5);
             // The cast relies on ScoreTypes sharing the numeric values of the result of
             // Hand.HandType.
-            var handenum = (ScoreTypes)(int)Hand.HandType(score);
+            var handenum = (ScoreTypes)Hand.HandType(score);
             // Jacks or better: a pair whose rank name in Hand.ranktbl does not match Jack, Queen,
             // King or Ace is scored as None. A pair named King gives +100; a non-matching pair
             // gives -1000.

@@ -68,11 +68,11 @@ namespace RenraRix.Games.PokerTwist
             };
             // Rows start at 30% of the form height and each is 14.58% tall. Example: at height 480
             // the first row is at 144 and each row adds about 70.
-            int parseInt = Maths.ParseInt((double)base.FormDimensions.Height * 0.3);
-            int height = Maths.ParseInt((double)base.FormDimensions.Height * 0.1458);
+            int parseInt = Maths.ParseInt(base.FormDimensions.Height * 0.3);
+            int height = Maths.ParseInt(base.FormDimensions.Height * 0.1458);
             // The margin is 3% of the width (24 at width 800). It sets both the left inset of the
             // labels and the right edge the values align to in Draw.
-            this._marge = Maths.ParseInt((double)base.FormDimensions.Width * 0.03);
+            this._marge = Maths.ParseInt(base.FormDimensions.Width * 0.03);
             Menuitem menuitem = new Menuitem("sound", new Rectangle(this._marge, parseInt, base.FormDimensions.Width, height), MenuItemAction.None)
             {
                 Text = "Sound volume",
@@ -114,7 +114,7 @@ namespace RenraRix.Games.PokerTwist
             base.AddMenuItem(menuitem2);
             this._values["profileimage"] = parseInt;
             // The icon is a square whose side is 5.25% of the form width, e.g. 42 px at width 800.
-            this._config_profile_size = new Size(Maths.ParseInt((double)base.FormDimensions.Width * 0.0525), Maths.ParseInt((double)base.FormDimensions.Width * 0.0525));
+            this._config_profile_size = new Size(Maths.ParseInt(base.FormDimensions.Width * 0.0525), Maths.ParseInt(base.FormDimensions.Width * 0.0525));
             this._config_profileimage = GameFrameworkStatics.GetEmbeddedBitmap(string.Concat(".Profile.", this._config_profileimagename));
             parseInt += height;
             Menuitem menuitem3 = new Menuitem("savelogfile", new Rectangle(this._marge, parseInt, base.FormDimensions.Width, height), MenuItemAction.Internal)
@@ -131,7 +131,7 @@ namespace RenraRix.Games.PokerTwist
             this._values["savelogfile"] = parseInt;
             // Close is placed at 88.33% of the height, independent of the rows above. Its text is
             // empty, so it acts only as a tap area over the background.
-            parseInt = Maths.ParseInt((double)base.FormDimensions.Height * 0.8833);
+            parseInt = Maths.ParseInt(base.FormDimensions.Height * 0.8833);
             Menuitem menuitem4 = new Menuitem("Close", new Rectangle(0, parseInt, base.FormDimensions.Width, height), MenuItemAction.Internal)
             {
                 Format = new StringFormat()
@@ -247,9 +247,9 @@ namespace RenraRix.Games.PokerTwist
                     menuitem.Draw(g);
                 }
                 // Values are right-aligned against Width minus the margin, at their row's top y.
-                g.DrawString(this._config_sound, this._scorefont, this._scorebrush, (float)(base.FormDimensions.Width - this._marge), (float)this._values["sound"], this._configformat);
-                g.DrawString(this._config_name, this._scorefont, this._scorebrush, (float)(base.FormDimensions.Width - this._marge), (float)this._values["name"], this._configformat);
-                g.DrawString(this._config_savelog, this._scorefont, this._scorebrush, (float)(base.FormDimensions.Width - this._marge), (float)this._values["savelogfile"], this._configformat);
+                g.DrawString(this._config_sound, this._scorefont, this._scorebrush, base.FormDimensions.Width - this._marge, this._values["sound"], this._configformat);
+                g.DrawString(this._config_name, this._scorefont, this._scorebrush, base.FormDimensions.Width - this._marge, this._values["name"], this._configformat);
+                g.DrawString(this._config_savelog, this._scorefont, this._scorebrush, base.FormDimensions.Width - this._marge, this._values["savelogfile"], this._configformat);
                 if (this._config_profileimage != null)
                 {
                     // The icon's right edge sits at the same margin as the text values. The whole

@@ -586,13 +586,13 @@ namespace RenraRix.Games.PokerTwist.Poker
             double sommerig1 = pp.credits_get() / (avgcredits == 0 ? 1 : avgcredits);
 
 
-            Level playercredits = (Level)(sommerig1 < 0.30 ? (int)Level.High : sommerig1 > 0.70 ? (int)Level.Low : (int)Level.Medium);
+            Level playercredits = sommerig1 < 0.30 ? Level.High : sommerig1 > 0.70 ? Level.Low : Level.Medium;
 
-            Level playerdescission = (Level)(chance > 0.75 ? 0 : chance < 0.30 ? 2 : 1);
+            Level playerdescission = chance > 0.75 ? Level.Low : chance < 0.30 ? Level.High : Level.Medium;
 
             double betvspaycat1 = bet / (pp.credits_get() == 0 ? 1 : pp.credits_get());
 
-            Level wager = (Level)(betvspaycat1 < 0.30 ? (int)Level.Low : betvspaycat1 > 0.70 ? (int)Level.High : (int)Level.Medium);
+            Level wager = betvspaycat1 < 0.30 ? Level.Low : betvspaycat1 > 0.70 ? Level.High : Level.Medium;
 
             Random r = new Random();
 
