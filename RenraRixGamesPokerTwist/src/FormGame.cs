@@ -185,11 +185,11 @@ namespace RenraRix.Games.PokerTwist
                 return;
             Changed = true;
 
-            var curdate = DateTime.Now - _prevdate;
+            var elapsed = DateTime.Now - _prevdate;
             // Each tick adds exactly one second and restarts the interval from now, so a 1.4 s gap
             // counts as 1 s. Paused time is never counted, and the first tick after a pause adds
             // only one second.
-            if(curdate>_interval)
+            if(elapsed>_interval)
            {
                _prevdate = DateTime.Now;
                _donetime += new TimeSpan(0,0, 1);

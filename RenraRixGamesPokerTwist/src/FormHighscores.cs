@@ -24,8 +24,8 @@ namespace RenraRix.Games.PokerTwist
             this.InitBackground("highscores.gif");
             // Return area: 35.25% from the left, 88.3% down, 30.125% wide and 11.45% tall. Its
             // text is empty, so only the background shows there.
-            Rectangle rectangle = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.3525), Maths.ParseInt(base.FormDimensions.Height * 0.883), Maths.ParseInt(base.FormDimensions.Width * 0.30125), Maths.ParseInt(base.FormDimensions.Height * 0.1145));
-            base.AddMenuItem(new Menuitem("menu", rectangle, MenuItemAction.Show)
+            Rectangle menuarea = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.3525), Maths.ParseInt(base.FormDimensions.Height * 0.883), Maths.ParseInt(base.FormDimensions.Width * 0.30125), Maths.ParseInt(base.FormDimensions.Height * 0.1145));
+            base.AddMenuItem(new Menuitem("menu", menuarea, MenuItemAction.Show)
             {
                 Text = ""
             });
@@ -60,62 +60,62 @@ namespace RenraRix.Games.PokerTwist
         public override void DrawActions(Graphics g)
         {
             this.LoadHighscores("jacksorbetter", 3);
-            StringFormat stringFormat = new StringFormat()
+            StringFormat nearformat = new StringFormat()
             {
                 Alignment = StringAlignment.Near
             };
-            StringFormat stringFormat1 = new StringFormat()
+            StringFormat centerformat = new StringFormat()
             {
                 Alignment = StringAlignment.Center
             };
-            StringFormat stringFormat2 = new StringFormat()
+            StringFormat farformat = new StringFormat()
             {
                 Alignment = StringAlignment.Far
             };
             // Upper table: 6.25% left, 12% down, 87.5% wide, 60% tall. Row n is drawn at top +
             // n*height/10 in integer math; at form height 480 the rect is 288 tall, so the rows
             // fall 28, 57 and 86 below the top.
-            Rectangle rectangle = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.0625), Maths.ParseInt(base.FormDimensions.Height * 0.12), Maths.ParseInt(base.FormDimensions.Width * 0.875), Maths.ParseInt(base.FormDimensions.Height * 0.6));
-            g.DrawString("Name", this._scorefont, this._scorebrush, rectangle.Left, rectangle.Top, stringFormat);
+            Rectangle table = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.0625), Maths.ParseInt(base.FormDimensions.Height * 0.12), Maths.ParseInt(base.FormDimensions.Width * 0.875), Maths.ParseInt(base.FormDimensions.Height * 0.6));
+            g.DrawString("Name", this._scorefont, this._scorebrush, table.Left, table.Top, nearformat);
             // Date text is centered across the whole form width, not the table rectangle.
-            g.DrawString("Date", this._scorefont, this._scorebrush, new Rectangle(0, rectangle.Top, base.FormDimensions.Width, rectangle.Height), stringFormat1);
+            g.DrawString("Date", this._scorefont, this._scorebrush, new Rectangle(0, table.Top, base.FormDimensions.Width, table.Height), centerformat);
             // Score text is right-aligned at the table's right edge.
-            g.DrawString("Score", this._scorefont, this._scorebrush, rectangle.Left + rectangle.Width, rectangle.Top, stringFormat2);
-            int num = 1;
-            foreach (RenraRix.GameFramework.Score _highscore in this._highscores)
+            g.DrawString("Score", this._scorefont, this._scorebrush, table.Left + table.Width, table.Top, farformat);
+            int row = 1;
+            foreach (RenraRix.GameFramework.Score score in this._highscores)
             {
-                g.DrawString(_highscore._Name, this._scorefont, this._scorebrush, rectangle.Left, rectangle.Top + (num * rectangle.Height / 10), stringFormat);
+                g.DrawString(score._Name, this._scorefont, this._scorebrush, table.Left, table.Top + (row * table.Height / 10), nearformat);
                 // Day/month and 24-hour time.
-                g.DrawString(_highscore._DateTime.ToString("dd/MM HH:mm"), this._scorefont, this._scorebrush, new Rectangle(0, rectangle.Top + (num * rectangle.Height / 10), base.FormDimensions.Width, rectangle.Height), stringFormat1);
-                g.DrawString(_highscore._Score.ToString(), this._scorefont, this._scorebrush, rectangle.Left + rectangle.Width, rectangle.Top + (num * rectangle.Height / 10), stringFormat2);
-                num++;
+                g.DrawString(score._DateTime.ToString("dd/MM HH:mm"), this._scorefont, this._scorebrush, new Rectangle(0, table.Top + (row * table.Height / 10), base.FormDimensions.Width, table.Height), centerformat);
+                g.DrawString(score._Score.ToString(), this._scorefont, this._scorebrush, table.Left + table.Width, table.Top + (row * table.Height / 10), farformat);
+                row++;
             }
-            stringFormat.Dispose();
-            stringFormat1.Dispose();
-            stringFormat2.Dispose();
+            nearformat.Dispose();
+            centerformat.Dispose();
+            farformat.Dispose();
             this.LoadHighscores("texasholdm", 3);
             // Every lower-table column starts at 60% of the height and is 60% tall. Rows use the
             // same tenth-of-height step; at form height 480 the rows are at 316, 345 and 374.
-            Rectangle rectangle1 = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.04), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.16), Maths.ParseInt(base.FormDimensions.Height * 0.6));
-            Rectangle rectangle2 = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.23), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
-            Rectangle rectangle3 = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.39), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
-            Rectangle rectangle4 = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.5975), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
-            Rectangle rectangle5 = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.8425), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
-            g.DrawString("Name", this._scorefont, this._scorebrush, rectangle1);
-            g.DrawString("Date", this._scorefont, this._scorebrush, rectangle2);
-            g.DrawString("Time", this._scorefont, this._scorebrush, rectangle3);
-            g.DrawString("Hand", this._scorefont, this._scorebrush, rectangle4);
-            g.DrawString("Score", this._scorefont, this._scorebrush, rectangle5);
-            num = 1;
-            foreach (RenraRix.GameFramework.Score _score in this._highscores)
+            Rectangle namecolumn = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.04), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.16), Maths.ParseInt(base.FormDimensions.Height * 0.6));
+            Rectangle datecolumn = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.23), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
+            Rectangle timecolumn = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.39), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
+            Rectangle handcolumn = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.5975), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
+            Rectangle scorecolumn = new Rectangle(Maths.ParseInt(base.FormDimensions.Width * 0.8425), Maths.ParseInt(base.FormDimensions.Height * 0.6), Maths.ParseInt(base.FormDimensions.Width * 0.2), Maths.ParseInt(base.FormDimensions.Height * 0.6));
+            g.DrawString("Name", this._scorefont, this._scorebrush, namecolumn);
+            g.DrawString("Date", this._scorefont, this._scorebrush, datecolumn);
+            g.DrawString("Time", this._scorefont, this._scorebrush, timecolumn);
+            g.DrawString("Hand", this._scorefont, this._scorebrush, handcolumn);
+            g.DrawString("Score", this._scorefont, this._scorebrush, scorecolumn);
+            row = 1;
+            foreach (RenraRix.GameFramework.Score score in this._highscores)
             {
-                g.DrawString(_score._Name, this._scorefont, this._scorebrush, rectangle1.X, rectangle1.Y + (num * rectangle1.Height / 10));
-                g.DrawString(_score._DateTime.ToString("dd/MM"), this._scorefont, this._scorebrush, rectangle2.X, rectangle2.Y + (num * rectangle2.Height / 10));
-                g.DrawString(_score.GetCustomField("timespan"), this._scorefont, this._scorebrush, rectangle3.X, rectangle3.Y + (num * rectangle3.Height / 10));
-                g.DrawString(_score.GetCustomField("besthand"), this._scorefont, this._scorebrush, rectangle4.X, rectangle4.Y + (num * rectangle4.Height / 10));
+                g.DrawString(score._Name, this._scorefont, this._scorebrush, namecolumn.X, namecolumn.Y + (row * namecolumn.Height / 10));
+                g.DrawString(score._DateTime.ToString("dd/MM"), this._scorefont, this._scorebrush, datecolumn.X, datecolumn.Y + (row * datecolumn.Height / 10));
+                g.DrawString(score.GetCustomField("timespan"), this._scorefont, this._scorebrush, timecolumn.X, timecolumn.Y + (row * timecolumn.Height / 10));
+                g.DrawString(score.GetCustomField("besthand"), this._scorefont, this._scorebrush, handcolumn.X, handcolumn.Y + (row * handcolumn.Height / 10));
                 // The "Score" column shows the stored averagewin field, not _Score.
-                g.DrawString(_score.GetCustomField("averagewin"), this._scorefont, this._scorebrush, rectangle5.X, rectangle5.Y + (num * rectangle5.Height / 10));
-                num++;
+                g.DrawString(score.GetCustomField("averagewin"), this._scorefont, this._scorebrush, scorecolumn.X, scorecolumn.Y + (row * scorecolumn.Height / 10));
+                row++;
             }
             // Clearing Changed stops redraws until something marks the form changed again.
             base.Changed = false;

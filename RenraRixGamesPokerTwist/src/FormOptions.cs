@@ -61,78 +61,78 @@ namespace RenraRix.Games.PokerTwist
             {
                 Alignment = StringAlignment.Far
             };
-            StringFormat stringFormat = new StringFormat()
+            StringFormat labelformat = new StringFormat()
             {
                 Alignment = StringAlignment.Near,
                 LineAlignment = StringAlignment.Near
             };
             // Rows start at 30% of the form height and each is 14.58% tall. Example: at height 480
             // the first row is at 144 and each row adds about 70.
-            int parseInt = Maths.ParseInt(base.FormDimensions.Height * 0.3);
+            int rowtop = Maths.ParseInt(base.FormDimensions.Height * 0.3);
             int height = Maths.ParseInt(base.FormDimensions.Height * 0.1458);
             // The margin is 3% of the width (24 at width 800). It sets both the left inset of the
             // labels and the right edge the values align to in Draw.
             this._marge = Maths.ParseInt(base.FormDimensions.Width * 0.03);
-            Menuitem menuitem = new Menuitem("sound", new Rectangle(this._marge, parseInt, base.FormDimensions.Width, height), MenuItemAction.None)
+            Menuitem sound = new Menuitem("sound", new Rectangle(this._marge, rowtop, base.FormDimensions.Width, height), MenuItemAction.None)
             {
                 Text = "Sound volume",
                 Font = this._scorefont,
                 Brush = this._scorebrush,
                 ActiveColor = this._scorebrush.Color,
                 PassiveColor = this._scorebrush.Color,
-                Format = stringFormat
+                Format = labelformat
             };
-            menuitem.actionhandler += new Menuitem.ActionHandler(this.sound_actionhandler);
-            base.AddMenuItem(menuitem);
+            sound.actionhandler += new Menuitem.ActionHandler(this.sound_actionhandler);
+            base.AddMenuItem(sound);
             // Each row's top y is stored under its key so Draw can put the current value on the
             // same line. The keys must match those read in Draw.
-            this._values["sound"] = parseInt;
-            parseInt += height;
-            Menuitem menuitem1 = new Menuitem("name", new Rectangle(this._marge, parseInt, base.FormDimensions.Width, height), MenuItemAction.Internal)
+            this._values["sound"] = rowtop;
+            rowtop += height;
+            Menuitem playername = new Menuitem("name", new Rectangle(this._marge, rowtop, base.FormDimensions.Width, height), MenuItemAction.Internal)
             {
                 Text = "Player name",
                 Font = this._scorefont,
                 Brush = this._scorebrush,
                 ActiveColor = this._scorebrush.Color,
                 PassiveColor = this._scorebrush.Color,
-                Format = stringFormat
+                Format = labelformat
             };
-            menuitem1.actionhandler += new Menuitem.ActionHandler(this.name_actionhandler);
-            base.AddMenuItem(menuitem1);
-            this._values["name"] = parseInt;
-            parseInt += height;
-            Menuitem menuitem2 = new Menuitem("profileimage", new Rectangle(this._marge, parseInt, base.FormDimensions.Width, height), MenuItemAction.Internal)
+            playername.actionhandler += new Menuitem.ActionHandler(this.name_actionhandler);
+            base.AddMenuItem(playername);
+            this._values["name"] = rowtop;
+            rowtop += height;
+            Menuitem profileimage = new Menuitem("profileimage", new Rectangle(this._marge, rowtop, base.FormDimensions.Width, height), MenuItemAction.Internal)
             {
                 Text = "Player icon",
                 Font = this._scorefont,
                 Brush = this._scorebrush,
                 ActiveColor = this._scorebrush.Color,
                 PassiveColor = this._scorebrush.Color,
-                Format = stringFormat
+                Format = labelformat
             };
-            menuitem2.actionhandler += new Menuitem.ActionHandler(this.profileimage_actionhandler);
-            base.AddMenuItem(menuitem2);
-            this._values["profileimage"] = parseInt;
+            profileimage.actionhandler += new Menuitem.ActionHandler(this.profileimage_actionhandler);
+            base.AddMenuItem(profileimage);
+            this._values["profileimage"] = rowtop;
             // The icon is a square whose side is 5.25% of the form width, e.g. 42 px at width 800.
             this._config_profile_size = new Size(Maths.ParseInt(base.FormDimensions.Width * 0.0525), Maths.ParseInt(base.FormDimensions.Width * 0.0525));
             this._config_profileimage = GameFrameworkStatics.GetEmbeddedBitmap(string.Concat(".Profile.", this._config_profileimagename));
-            parseInt += height;
-            Menuitem menuitem3 = new Menuitem("savelogfile", new Rectangle(this._marge, parseInt, base.FormDimensions.Width, height), MenuItemAction.Internal)
+            rowtop += height;
+            Menuitem savelogfile = new Menuitem("savelogfile", new Rectangle(this._marge, rowtop, base.FormDimensions.Width, height), MenuItemAction.Internal)
             {
                 Text = "Save logfile",
                 Font = this._scorefont,
                 Brush = this._scorebrush,
                 ActiveColor = this._scorebrush.Color,
                 PassiveColor = this._scorebrush.Color,
-                Format = stringFormat
+                Format = labelformat
             };
-            menuitem3.actionhandler += new Menuitem.ActionHandler(this.savelogfile_actionhandler);
-            base.AddMenuItem(menuitem3);
-            this._values["savelogfile"] = parseInt;
+            savelogfile.actionhandler += new Menuitem.ActionHandler(this.savelogfile_actionhandler);
+            base.AddMenuItem(savelogfile);
+            this._values["savelogfile"] = rowtop;
             // Close is placed at 88.33% of the height, independent of the rows above. Its text is
             // empty, so it acts only as a tap area over the background.
-            parseInt = Maths.ParseInt(base.FormDimensions.Height * 0.8833);
-            Menuitem menuitem4 = new Menuitem("Close", new Rectangle(0, parseInt, base.FormDimensions.Width, height), MenuItemAction.Internal)
+            rowtop = Maths.ParseInt(base.FormDimensions.Height * 0.8833);
+            Menuitem close = new Menuitem("Close", new Rectangle(0, rowtop, base.FormDimensions.Width, height), MenuItemAction.Internal)
             {
                 Format = new StringFormat()
                 {
@@ -140,8 +140,8 @@ namespace RenraRix.Games.PokerTwist
                 },
                 Text = ""
             };
-            menuitem4.actionhandler += new Menuitem.ActionHandler(this.close_actionhandler);
-            base.AddMenuItem(menuitem4);
+            close.actionhandler += new Menuitem.ActionHandler(this.close_actionhandler);
+            base.AddMenuItem(close);
             base.Initiated = true;
         }
 
@@ -231,13 +231,13 @@ namespace RenraRix.Games.PokerTwist
         {
             if (this._backgrounds != null)
             {
-                foreach (RenraRix.GameFramework.Background _background in this._backgrounds)
+                foreach (RenraRix.GameFramework.Background background in this._backgrounds)
                 {
-                    if (_background == null)
+                    if (background == null)
                     {
                         continue;
                     }
-                    _background.Draw(g);
+                    background.Draw(g);
                 }
             }
             if (this._keyboard == null)

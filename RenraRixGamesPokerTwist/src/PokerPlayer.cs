@@ -123,19 +123,19 @@ namespace RenraRix.Games.PokerTwist
 
             // Vertical offset that centres the cards on the background strip, e.g. card height 100
             // and strip height 60 lift the cards by 20.
-            int adjuster = Maths.ParseInt((cardsize.Height - _playerbitmapposition.Height) / 2);
-            int adjuster2 = Maths.ParseInt(creditsbackground.Width * 0.015);
+            int cardsoffset = Maths.ParseInt((cardsize.Height - _playerbitmapposition.Height) / 2);
+            int creditsinset = Maths.ParseInt(creditsbackground.Width * 0.015);
             int adjuster3 = Maths.ParseInt(cardsize.Width * 2.2);
             // Cards start half a card width before the strip's right edge, e.g. X=100, width 200,
             // card width 60 gives X=270.
-            Position = new Point(Position.X + creditsbackground.Width - cardsize.Width / 2, Position.Y - adjuster);
-            Point _position = position;
+            Position = new Point(Position.X + creditsbackground.Width - cardsize.Width / 2, Position.Y - cardsoffset);
+            Point creditslocation = position;
             // The credits text is inset by 3% of the strip width across and 0.75% down, e.g. width
             // 200 gives +6 and +1.
-            _position.X += adjuster2 * 2;
+            creditslocation.X += creditsinset * 2;
 
-            _creditsPosition = new Rectangle { Location = _position, Size = creditsbackground };
-            _creditsPosition.Y += adjuster2 / 2;
+            _creditsPosition = new Rectangle { Location = creditslocation, Size = creditsbackground };
+            _creditsPosition.Y += creditsinset / 2;
         }
 
         #endregion Constructor
@@ -298,17 +298,17 @@ namespace RenraRix.Games.PokerTwist
             // width apart and closed cards 40%, e.g. width 60 steps 63 and 24.
             Cards = new List<Card>();
             Point p = Position;
-            Rectangle _cardclosedposition = new Rectangle { Location = Position, Size = _cardsize };
+            Rectangle closedposition = new Rectangle { Location = Position, Size = _cardsize };
             foreach (Card c in cards)
             {
                 c.ElementPosition = new Rectangle { Size = _cardsize, Location = p };
                 c.Position = p;
-                c.ClosedCardPosition = _cardclosedposition;
+                c.ClosedCardPosition = closedposition;
                 c.Open = true;
                 c.InHand = true;
                 Cards.Add(c);
                 p.X += Maths.ParseInt(c.ElementPosition.Width * 1.05);
-                _cardclosedposition = new Rectangle { X = Maths.ParseInt(_cardclosedposition.X + c.ElementPosition.Width * 0.4), Y = p.Y, Size = _cardsize };
+                closedposition = new Rectangle { X = Maths.ParseInt(closedposition.X + c.ElementPosition.Width * 0.4), Y = p.Y, Size = _cardsize };
             }
         }
 

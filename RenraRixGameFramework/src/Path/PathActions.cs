@@ -396,14 +396,14 @@ namespace RenraRix.GameFramework.Path
                     // Walks down one row at a time in the same column and stops at a cell that has
                     // a horizontal neighbour. That cell becomes a junction where a line has to
                     // end.
-                    var toLeft = (from Point pe in _points where pe.X == start.X && pe.Y == last.Y + 1 select pe).ToList();
-                    if (toLeft == null || toLeft.Count() == 0)
+                    var below = (from Point pe in _points where pe.X == start.X && pe.Y == last.Y + 1 select pe).ToList();
+                    if (below == null || below.Count() == 0)
                     {
                         nextfound = true;
                         continue;
                     }
                     done.Add(last);
-                    last = toLeft[0];
+                    last = below[0];
                     var nextpoints = from Point c in _points where c.Y == last.Y && ((c.X == last.X + 1) || (c.X == last.X - 1)) select c;
                     if (nextpoints != null && nextpoints.Count() > 0)
                     {

@@ -23,11 +23,11 @@ namespace RenraRix.Games.PokerTwist.Poker
         {
             using (StreamReader sr = new StreamReader(GameFrameworkStatics.GetStream("PokerDescissions.xml")))
             {
-                string html = sr.ReadToEnd();
+                string xml = sr.ReadToEnd();
                 // Removes carriage returns and line feeds before parsing. The character class also
                 // removes any '|' character.
-                html = Regex.Replace(html, @"[\r|\n]", "");
-                xdoc = System.Xml.Linq.XDocument.Parse(html);
+                xml = Regex.Replace(xml, @"[\r|\n]", "");
+                xdoc = System.Xml.Linq.XDocument.Parse(xml);
                 foreach (XElement xe in xdoc.Root.Elements("Descission"))
                 {
                     // An element whose gamestate is not one of the four names is stored under

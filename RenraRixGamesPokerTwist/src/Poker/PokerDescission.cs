@@ -84,12 +84,12 @@ namespace RenraRix.Games.PokerTwist.Poker
         /// </summary>
         public PokerDescission(XElement xe)
         {
-            string value = (xe.Attribute("bet") != null ? xe.Attribute("bet").Value : "");
-            string str = (xe.Attribute("cards") != null ? xe.Attribute("cards").Value : "");
-            string value1 = (xe.Attribute("descission") != null ? xe.Attribute("descission").Value : "");
-            string value2 = (xe.Attribute("chance") != null ? xe.Attribute("chance").Value : "");
+            string betvalue = (xe.Attribute("bet") != null ? xe.Attribute("bet").Value : "");
+            string cardsvalue = (xe.Attribute("cards") != null ? xe.Attribute("cards").Value : "");
+            string descissionvalue = (xe.Attribute("descission") != null ? xe.Attribute("descission").Value : "");
+            string chancevalue = (xe.Attribute("chance") != null ? xe.Attribute("chance").Value : "");
             this.XmlLine = xe;
-            this.Init(value, str, value1, value2);
+            this.Init(betvalue, cardsvalue, descissionvalue, chancevalue);
         }
 
         /// <summary>

@@ -583,16 +583,16 @@ namespace RenraRix.Games.PokerTwist.Poker
             }
 
             double avgcredits = Players.Average(p => p.credits_get());
-            double sommerig1 = pp.credits_get() / (avgcredits == 0 ? 1 : avgcredits);
+            double creditsratio = pp.credits_get() / (avgcredits == 0 ? 1 : avgcredits);
 
 
-            Level playercredits = sommerig1 < 0.30 ? Level.High : sommerig1 > 0.70 ? Level.Low : Level.Medium;
+            Level playercredits = creditsratio < 0.30 ? Level.High : creditsratio > 0.70 ? Level.Low : Level.Medium;
 
             Level playerdescission = chance > 0.75 ? Level.Low : chance < 0.30 ? Level.High : Level.Medium;
 
-            double betvspaycat1 = bet / (pp.credits_get() == 0 ? 1 : pp.credits_get());
+            double betratio = bet / (pp.credits_get() == 0 ? 1 : pp.credits_get());
 
-            Level wager = betvspaycat1 < 0.30 ? Level.Low : betvspaycat1 > 0.70 ? Level.High : Level.Medium;
+            Level wager = betratio < 0.30 ? Level.Low : betratio > 0.70 ? Level.High : Level.Medium;
 
             Random r = new Random();
 
