@@ -160,8 +160,7 @@ namespace RenraRix.GameFramework
             // "Images.a.png" gives "Game.App_data.Images.a.png". GetManifestResourceStream returns
             // null when no resource has that name.
             path = Name_space + ".App_data." + path;
-            Stream stream = GameAssembly.GetManifestResourceStream(path);
-            return stream;
+            return GameAssembly.GetManifestResourceStream(path);
         }
 
 
@@ -189,9 +188,8 @@ namespace RenraRix.GameFramework
         /// <returns>A stream to the file</returns>
         public static Stream GetContentStream(string path)
         {
-            Assembly assem = GameAssembly;
             path = GetContentPath() + path;
-            return assem.GetManifestResourceStream(path);
+            return GameAssembly.GetManifestResourceStream(path);
             
         }
         /// <summary>

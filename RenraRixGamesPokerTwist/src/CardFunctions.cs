@@ -64,8 +64,7 @@ namespace RenraRix.Games.PokerTwist
                 _cardnumbers[CardNumber.K] = 'k';
                 _cardnumbers[CardNumber.A] = 'a';
             }
-            string code = _cardnumbers[c.Number] + "" + _cardtypes[c.Type];
-            return code;
+            return _cardnumbers[c.Number] + "" + _cardtypes[c.Type];
         }
 
         public Dictionary<ScoreTypes, string> CardScores { get { return _cardscores; } set { _cardscores = value; } }
@@ -115,7 +114,6 @@ namespace RenraRix.Games.PokerTwist
         /// </summary>
         public PokerWinner GetWinner(List<PokerPlayer> players, List<Card> deck)
         {
-            List<PokerPlayer> winnerlist = new List<PokerPlayer>();
             ScoreTypes maxScore = ScoreTypes.None;
             Hand.HandTypes maxHand = 0;
             double[][] hands = new double[4][];
@@ -150,8 +148,7 @@ namespace RenraRix.Games.PokerTwist
                     }
                 }
             }
-            winnerlist.Add(players[foundhandrank]);
-            return new PokerWinner() { Player = winnerlist[0], Score = maxScore, Hand = maxHand };
+            return new PokerWinner() { Player = players[foundhandrank], Score = maxScore, Hand = maxHand };
         }
 
         public string GetHand(List<Card> cards)

@@ -125,7 +125,6 @@ namespace RenraRix.Games.PokerTwist
             // and strip height 60 lift the cards by 20.
             int cardsoffset = Maths.ParseInt((cardsize.Height - _playerbitmapposition.Height) / 2);
             int creditsinset = Maths.ParseInt(creditsbackground.Width * 0.015);
-            int adjuster3 = Maths.ParseInt(cardsize.Width * 2.2);
             // Cards start half a card width before the strip's right edge, e.g. X=100, width 200,
             // card width 60 gives X=270.
             Position = new Point(Position.X + creditsbackground.Width - cardsize.Width / 2, Position.Y - cardsoffset);
@@ -160,13 +159,12 @@ namespace RenraRix.Games.PokerTwist
         {
             // bet is the player's target total for the round, not the increment. What was already
             // paid this round is taken off further down.
-            int _bet = bet;
             State = state;
-            if (State == PokerPlayerState.AllIn && _bet < Credits + CreditsPayed)
+            if (State == PokerPlayerState.AllIn && bet < Credits + CreditsPayed)
             {
                 // All-in sets the target to at least the remaining chips plus what was paid this
                 // round, so every chip left is paid below.
-                _bet = Credits + CreditsPayedTotal;
+                bet = Credits + CreditsPayedTotal;
             }
             else if (State == PokerPlayerState.Folded)
             {
@@ -183,24 +181,24 @@ namespace RenraRix.Games.PokerTwist
             // Turns the target into the increment. The total is lowered first because the setter
             // re-adds the full new CreditsPayed, e.g. paid 20 and bet 50 means paying 30, total
             // +30.
-            if (CreditsPayed > 0) { _bet -= CreditsPayed; CreditsPayedTotal -= CreditsPayed; }
+            if (CreditsPayed > 0) { bet -= CreditsPayed; CreditsPayedTotal -= CreditsPayed; }
             
             // Short stack: every chip left is paid, and that increment is the reported amount.
-            if ((Credits - _bet) < 0)
+            if ((Credits - bet) < 0)
             {
                 CreditsPayed = CreditsPayed + Credits;
-                _bet = Credits;
+                bet = Credits;
                 Credits = 0;
             }
             else
             {
-                Credits -= _bet;
-                CreditsPayed = CreditsPayed + _bet;
+                Credits -= bet;
+                CreditsPayed = CreditsPayed + bet;
             }
             // Any decision that empties the stack becomes AllIn, whatever state was passed.
             if (Credits <= 0)
                 State = PokerPlayerState.AllIn;
-            pokerpaymenthandler(this, _bet);
+            pokerpaymenthandler(this, bet);
             pokeractionhandler(this);
         }
 

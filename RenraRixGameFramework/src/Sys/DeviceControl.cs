@@ -90,7 +90,7 @@ namespace RenraRix.GameFramework.Sys
             SystemIdleTimerReset();
 
             // force the power state to activate the display
-            SetSystemPowerState(null, 0x00010000, 4096);
+            SetSystemPowerState(null, (int)SystemCtrl.PowerState.POWER_STATE_ON, 4096);
         }
 
         public int GetOrientation()
@@ -108,9 +108,6 @@ namespace RenraRix.GameFramework.Sys
             DEVMODE dm = new DEVMODE();
             // dmSize tells the native side how large the passed structure is.
             dm.dmSize = (short)Marshal.SizeOf(typeof(DEVMODE));
-
-            DEVMODE devMode = new DEVMODE();
-            devMode.dmSize = (short)Marshal.SizeOf(typeof(DEVMODE));
             // Only one bit is set in dmFields, so the call applies just the field that bit marks,
             // here the orientation. rotationmode is passed through unchecked.
             dm.dmFields = 0x800000;

@@ -75,8 +75,7 @@ namespace RenraRix.GameFramework.Sys
             SoundPlayer sp = new SoundPlayer();
             // The filename is a manifest resource name in the game assembly, not a path on the
             // device.
-            Stream stream = GameFrameworkStatics.GameAssembly.GetManifestResourceStream(filename);
-            sp.Stream = stream;
+            sp.Stream = GameFrameworkStatics.GameAssembly.GetManifestResourceStream(filename);
             // With sound off the player is kept silent, for RestartLoopingSoundV3 once it is on.
             if (GameFrameworkStatics.Soundvolume != SoundVolumes.OFF)
                 sp.PlayLooping();

@@ -208,7 +208,6 @@ namespace RenraRix.Games.PokerTwist.Poker
                 this.Players.Add(newplayer);
             }
 
-            Random r = new Random();
             int id = 0;
             Players[id].Type = PokerPlayerType.Manual;
             _humanplayer = Players[id];
@@ -473,8 +472,6 @@ namespace RenraRix.Games.PokerTwist.Poker
             int startx = Maths.ParseInt(FormDimensions.Width * 0.265);
             int spacex = Maths.ParseInt(FormDimensions.Width * 0.01375);
             int starty = Maths.ParseInt(FormDimensions.Height * 0.425);
-
-            Random r = new Random();
 
             Maths.ShuffleList<Card>(this._cards);
 
@@ -1191,9 +1188,7 @@ namespace RenraRix.Games.PokerTwist.Poker
 
             int count = Players.Count(p => { return p.State != PokerPlayerState.Folded && p.State != PokerPlayerState.AllIn && p.CreditsPayedTotal >= checkmaxallin; });
 
-            bool allin = (count == 1 && (GetNOActivePlayers() - Alliners.Count()) == 1);
-
-            return allin;
+            return (count == 1 && (GetNOActivePlayers() - Alliners.Count()) == 1);
         }
 
         bool check_nextgame()
